@@ -1,6 +1,7 @@
 using System;
 using com.ralvetro.services;
 using MelvoVel.Foundation;
+using PelravelHouseAd;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -95,7 +96,7 @@ public class AppController : MonoBehaviour
         uiConfig.fadeOverlay = fadeOverlay;
         
         UiManager.Initialize(this, uiConfig, preloadedViews,
-                    PushNotificationService.PushNotificationHandler.Instance.Init);
+                    com.ralvetro.services.PushNotificationService.PushNotificationHandler.Instance.Init);
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using PelravelHouseAd;
 
 /// <summary>
 /// Single-instance overlay: static members go through self, so a FeaturedAdUi must exist before

@@ -1,5 +1,6 @@
 using System.Collections;
 using MelvoVel.Foundation;
+using PelravelHouseAd.UserInterface;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -286,11 +287,11 @@ public class HudUi : UiView
         if (gameMode == 1)
         {
             Invoke("PlaySound", 0.7f);
-            player.smoothFollow.SetActiveParticle(active: true);
+            player.smoothFollow.SetActiveParticle(value: true);
         }
         else
         {
-            player.smoothFollow.SetActiveParticle(active: false);
+            player.smoothFollow.SetActiveParticle(value: false);
         }
     }
 
@@ -324,7 +325,7 @@ public class HudUi : UiView
         base.OnUiViewCloseFinish();
         gameplay.SetActive(value: false);
         gameplayElement.gameObject.SetActive(value: false);
-        player.smoothFollow.SetActiveParticle(active: false);
+        player.smoothFollow.SetActiveParticle(value: false);
     }
 
     public override void OnUiViewClosing()
@@ -333,7 +334,7 @@ public class HudUi : UiView
         // Cleared so the next open works out whether the bar should show from the stored best
         // score.
         bestScoreProgressBarShouldShow = false;
-        player.smoothFollow.Follow(follow: false);
+        player.smoothFollow.Follow(false);
         headerRect.anchoredPosition = headerEnd;
         MenuUi uiView = UiManager.GetUiView<MenuUi>();
         AudioSource bgSoundChristmas = uiView.bgSoundChristmas;

@@ -201,4 +201,24 @@ public static class ImageExtensions
     }
 
     #endregion
+
+    #region Camera Extensions
+
+    /// <summary>
+    /// Returns the world x of the left edge of the orthographic camera's view.
+    /// </summary>
+    public static float LeftEdge(this Camera camera)
+    {
+        return camera.transform.position.x - camera.orthographicSize * ((float)Screen.width / Screen.height);
+    }
+
+    /// <summary>
+    /// Returns the world x of the right edge of the orthographic camera's view.
+    /// </summary>
+    public static float RightEdge(this Camera camera)
+    {
+        return camera.transform.position.x + camera.orthographicSize * ((float)Screen.width / Screen.height);
+    }
+
+    #endregion
 }

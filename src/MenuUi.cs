@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using MelvoVel.Foundation;
+using PelravelHouseAd.UserInterface;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
@@ -292,7 +293,7 @@ public class MenuUi : UiView
                     // Wow revive schemes show both the share modal and the periodic revive button.
                     if (!GameManager.HasPendingRevive())
                     {
-                        SchemeType schemeType = SchemeManager.PrepareAdScheme(totalPlay, elapsedTime, currentScore, bestScore, balance, purchasedRemoveAds, AdManager.IsAvailableRewardVideo(), AdManager.IsAvailableInterstitial());
+                        SchemeType schemeType = SchemeManager.PrepareAdScheme(totalPlay, elapsedTime, currentScore, bestScore, balance, purchasedRemoveAds, AdManager.IsAvailableRewardVideo(), AdManager.IsAvailableInterstitial(), false);
                         switch (schemeType)
                         {
                             
@@ -646,7 +647,7 @@ public class MenuUi : UiView
         {
             if (UiManager.GetTargetView().view == UiViewName.Hud)
             {
-                SoundManager.StopWithFade(bgSoundNormal, 1f, 0.5f);
+                SoundManager.StopWithFade(bgSoundNormal, 1f, 0.5f, 0f);
             }
         }
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using MelvoVel.Foundation;
 
 /// <summary>
 /// Wheel needle: flicks when a slice collider passes and records the last slice touched as the

@@ -271,7 +271,7 @@ public class Player : MonoBehaviour {
 
 				if (GameManager.isPlay) {
 					
-					Inventory.GiveItem ("currency");
+					Inventory.GiveItem ("currency", 1);
 
 				}
 

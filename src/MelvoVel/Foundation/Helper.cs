@@ -185,9 +185,13 @@ namespace MelvoVel.Foundation
             return false;
         }
 
+        // Only the previous request's granted callback is swapped, so AppController still hears grants.
+        private static Action<string> requestGrantedCallback;
+
         private static void SetPermissionCallback(Action<string> grantedCallback = null, Action<string> deniedOnceCallback = null, Action<string> deniedForeverCallback = null)
         {
-            OnAndroidPermissionGrantedCallback = grantedCallback;
+            OnAndroidPermissionGrantedCallback -= requestGrantedCallback;
+            OnAndroidPermissionGrantedCallback += requestGrantedCallback = grantedCallback;
             OnAndroidPermissionDeniedOnceCallback = deniedOnceCallback;
             OnAndroidPermissionDeniedForeverCallback = deniedForeverCallback;
         }

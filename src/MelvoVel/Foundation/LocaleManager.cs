@@ -12,7 +12,7 @@ namespace MelvoVel.Foundation
 	{
 		private const string RESOURCES_DIRECTORY = "Csv/";
 		private static Language _currentLocale;
-		public static Object csvFile;
+		public static UnityEngine.Object csvFile;
 		private static Dictionary<string, string> words = new Dictionary<string, string>();
 		private static readonly string LOCALE_KEY = "locale_string";
 		public static event Action OnInitialized = delegate {};
@@ -94,7 +94,7 @@ namespace MelvoVel.Foundation
 			}
 			else if (config.detectSystemLocale)
 			{
-				_currentLocale = Application.systemLanguage;
+				_currentLocale = Enum.TryParse(Application.systemLanguage.ToString(), out Language system) ? system : config.defaultLocale;
 				textAsset = (TextAsset)Resources.Load(RESOURCES_DIRECTORY + _currentLocale.ToString().ToLower());
 			}
 

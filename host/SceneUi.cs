@@ -1,0 +1,152 @@
+// Start program: builds in code the UI objects a Unity scene would hold (blank art): the Canvas with
+// the six views and their serialized fields, the view-changer and other buttons (a SceneButton holds
+// what a Button's OnClick list would call, so `click <name>` presses it), the shop tiles, the fortune
+// wheel with its needle, the modal dialog, the push, what's-new and featured-ad popups.
+using System;
+using MelvoVel.Foundation;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static SceneTools;
+
+/// <summary>Stand-in for a UI Button with its OnClick list as the scene holds it.</summary>
+class SceneButton : MonoBehaviour, IPointerClickHandler
+{
+    public Action onClick;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        onClick();
+    }
+}
+
+static partial class SceneUi
+{
+    static Transform canvas;
+
+    /// <summary>The Canvas and everything under it; returns the views for AppController.preloadedViews.</summary>
+    public static UiView[] Build()
+    {
+        GameObject root = Make("Canvas", null, true);
+        Canvas mainCanvas = root.AddComponent<Canvas>();
+        mainCanvas.worldCamera = Camera.main;
+        canvas = root.transform;
+
+        MenuUi menu = BuildMenu(mainCanvas);
+        var views = new UiView[] { menu, BuildHud(), BuildTutorial(), BuildStats(), BuildPurchase(), BuildFortuneWheel() };
+        BuildModal();
+        BuildPushNotification();
+        BuildFeaturedAd();
+        Image fade = Make("FadeOverlay", canvas, true).AddComponent<Image>();
+        fade.color = new Color(0, 0, 0, 0);
+        fade.gameObject.SetActive(false);
+        FadeOverlay = fade;
+        return views;
+    }
+
+    /// <summary>The full-screen image UiManager fades between views (AppController.fadeOverlay).</summary>
+    public static Image FadeOverlay;
+
+    // ---- helpers ----
+
+    /// <summary>A blank sprite named name.</summary>
+    static Sprite Blank(string name)
+    {
+        return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+    }
+
+    static RectTransform Rect(string name, Transform parent, float x = 0, float y = 0)
+    {
+        return (RectTransform)Make(name, parent, true, x, y).transform;
+    }
+
+    static Image Img(string name, Transform parent, float x = 0, float y = 0)
+    {
+        Image image = Make(name, parent, true, x, y).AddComponent<Image>();
+        image.sprite = Blank(name);
+        return image;
+    }
+
+    /// <summary>A button image whose click runs onClick.</summary>
+    static GameObject Button(string name, Transform parent, float x, float y, Action onClick)
+    {
+        GameObject button = Img(name, parent, x, y).gameObject;
+        button.AddComponent<SceneButton>().onClick = onClick;
+        return button;
+    }
+
+    /// <summary>A static label translated by a Translator; the object's name is the locale key.</summary>
+    static Text Key(string key, Transform parent, float y)
+    {
+        Text label = Label(key, parent, "", y);
+        Translator translator = label.gameObject.AddComponent<Translator>();
+        translator.objectName = key;
+        translator.text = label;
+        return label;
+    }
+
+    /// <summary>A button that opens view (a UiViewChanger, as the menu's and the back buttons are).</summary>
+    static UiViewChanger Changer(string name, Transform parent, float x, float y, UiViewName view)
+    {
+        GameObject button = Img(name, parent, x, y).gameObject;
+        UiViewChanger changer = button.AddComponent<UiViewChanger>();
+        Set(changer, "target", new UiSceneView { scene = UiSceneName.Gameplay, view = view });
+        button.AddComponent<SceneButton>().onClick = changer.ChangeView;
+        return changer;
+    }
+
+    static T View<T>(UiViewName view) where T : UiView
+    {
+        GameObject go = Make(view.ToString(), canvas, true);
+        T ui = go.AddComponent<T>();
+        Set(ui, "_name", new UiSceneView { scene = UiSceneName.Gameplay, view = view });
+        return ui;
+    }
+
+    static ParticleSystem Particles(string name, Transform parent)
+    {
+        return Make(name, parent, true).AddComponent<ParticleSystem>();
+    }
+
+    static AudioSource Sound(string name, Transform parent)
+    {
+        return Make(name, parent, true).AddComponent<AudioSource>();
+    }
+
+    /// <summary>A scene object the world part of the scene holds (found by type).</summary>
+    static T World<T>() where T : UnityEngine.Object
+    {
+        T found = UnityEngine.Object.FindObjectOfType<T>();
+        if (found == null)
+        {
+            throw new InvalidOperationException("SceneUi: the scene has no " + typeof(T).Name);
+        }
+        return found;
+    }
+}
+
+static partial class SceneUi
+{
+    /// <summary>The world's object of that name (the world part of the scene builds it).</summary>
+    static GameObject Named(string name)
+    {
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            if (t.name == name)
+            {
+                return t.gameObject;
+            }
+        }
+        throw new InvalidOperationException("SceneUi: the scene has no " + name);
+    }
+
+    static GameObject Gameplay()
+    {
+        return Named("Gameplay");
+    }
+
+    static Transform GameplayElement()
+    {
+        return Named("GameplayElement").transform;
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for Unity's AudioSource and AudioClip, not the engine: no sound is made; a source counts as
+// playing from Play until its clip's length has passed in unscaled time (or forever when looping),
+// or until Stop. Clips are blank and carry only a name and a length.
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; private set; }
+
+        /// <summary>A blank clip of lengthSamples / frequency seconds.</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+
+        private bool playing;
+        private float startTime;
+
+        public bool isPlaying
+        {
+            get { return playing && clip != null && (loop || Time.unscaledTime - startTime < clip.length); }
+        }
+
+        public void Play()
+        {
+            playing = true;
+            startTime = Time.unscaledTime;
+        }
+
+        public void Stop()
+        {
+            playing = false;
+        }
+    }
+}
