@@ -52,6 +52,7 @@ static class Program
                 e = e.InnerException;
             }
             Console.WriteLine(e.GetType().Name + ": " + e.Message);
+            Console.Error.WriteLine(e);
         }
     }
 
@@ -156,7 +157,7 @@ static class Program
         GameObject first = handlers[0].gameObject;
         foreach (var handler in handlers.Where(c => c.gameObject == first))
         {
-            ((IPointerClickHandler)handler).OnPointerClick(new PointerEventData(EventSystem.current));
+            ((IPointerClickHandler)handler).OnPointerClick(new PointerEventData());
         }
     }
 

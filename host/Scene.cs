@@ -136,7 +136,8 @@ static partial class Scene
         fb.profileBar = BlankSprite("ProfileBar");
         fb.userProfileBar = BlankSprite("UserProfileBar");
 
-        GameObject bar = Make("FacebookBar", null, true, 0, -620);
+        // The bar sits top right; the menu slides it (MenuUi's fbPanelStart/End).
+        GameObject bar = Make("FacebookBar", null, true, 600, 675);
         fb.fbButton = Make("FBButton", bar.transform, true, 450, 0);
         fb.fbButton.AddComponent<Image>();
         fb.fbButton.AddComponent<Animator>();
@@ -152,7 +153,7 @@ static partial class Scene
         // Closed while parked right of x = 600; child 2 is the scroll view holding the rows.
         fb.friendList = Make("FriendList", bar.transform, true, 700, 0);
         Make("FriendListBg", fb.friendList.transform, true).AddComponent<Image>();
-        Translated("friends", fb.friendList.transform, 80);
+        Make("FriendListFrame", fb.friendList.transform, true).AddComponent<Image>();
         GameObject scroll = Make("FriendScroll", fb.friendList.transform, true);
         scroll.AddComponent<ScrollRect>();
         fb.FBScrollViewList = Make("FriendRows", scroll.transform, true);
@@ -199,7 +200,6 @@ static partial class Scene
         popup.AddComponent<Image>();
         gift.userPic = Make("GiftUserPic", popup.transform, true, 0, 100).AddComponent<Image>();
         gift.userName = Label("GiftUserName", popup.transform, "", 40);
-        Translated("send_gift", popup.transform, 0);
         gift.giftStar = Label("GiftStars", popup.transform, "", -40);
         OnClick(Make("GiftPopupClose", popup.transform, true, 0, -120), gift, "DeleteSelf");
         popup.SetActive(false);

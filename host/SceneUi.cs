@@ -37,10 +37,10 @@ static partial class SceneUi
         BuildModal();
         BuildPushNotification();
         BuildFeaturedAd();
-        Image fade = Make("FadeOverlay", canvas, true).AddComponent<Image>();
-        fade.color = new Color(0, 0, 0, 0);
-        fade.gameObject.SetActive(false);
-        FadeOverlay = fade;
+        // Last, so it covers everything while UiManager fades between views.
+        FadeOverlay = Img("FadeOverlay", canvas);
+        FadeOverlay.color = new Color(0, 0, 0, 0);
+        FadeOverlay.gameObject.SetActive(false);
         return views;
     }
 
@@ -48,12 +48,6 @@ static partial class SceneUi
     public static Image FadeOverlay;
 
     // ---- helpers ----
-
-    /// <summary>A blank sprite named name.</summary>
-    static Sprite Blank(string name)
-    {
-        return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-    }
 
     static RectTransform Rect(string name, Transform parent, float x = 0, float y = 0)
     {
@@ -63,7 +57,7 @@ static partial class SceneUi
     static Image Img(string name, Transform parent, float x = 0, float y = 0)
     {
         Image image = Make(name, parent, true, x, y).AddComponent<Image>();
-        image.sprite = Blank(name);
+        image.sprite = BlankSprite(name);
         return image;
     }
 
@@ -108,12 +102,17 @@ static partial class SceneUi
         return Make(name, parent, true).AddComponent<ParticleSystem>();
     }
 
-    static AudioSource Sound(string name, Transform parent)
+    /// <summary>An audio source with a blank clip of that many seconds (looping: music, the wheel's spin).</summary>
+    static AudioSource Sound(string name, Transform parent, float seconds = 1, bool loop = false)
     {
-        return Make(name, parent, true).AddComponent<AudioSource>();
+        AudioSource source = Make(name, parent, true).AddComponent<AudioSource>();
+        source.clip = AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
+        source.loop = loop;
+        source.playOnAwake = false;
+        return source;
     }
 
-    /// <summary>A scene object the world part of the scene holds (found by type).</summary>
+    /// <summary>A scene object the world part of the scene holds (built before the UI).</summary>
     static T World<T>() where T : UnityEngine.Object
     {
         T found = UnityEngine.Object.FindObjectOfType<T>();
@@ -122,31 +121,5 @@ static partial class SceneUi
             throw new InvalidOperationException("SceneUi: the scene has no " + typeof(T).Name);
         }
         return found;
-    }
-}
-
-static partial class SceneUi
-{
-    /// <summary>The world's object of that name (the world part of the scene builds it).</summary>
-    static GameObject Named(string name)
-    {
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-        {
-            if (t.name == name)
-            {
-                return t.gameObject;
-            }
-        }
-        throw new InvalidOperationException("SceneUi: the scene has no " + name);
-    }
-
-    static GameObject Gameplay()
-    {
-        return Named("Gameplay");
-    }
-
-    static Transform GameplayElement()
-    {
-        return Named("GameplayElement").transform;
     }
 }

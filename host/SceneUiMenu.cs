@@ -12,8 +12,8 @@ static partial class SceneUi
     {
         // The music plays on into the HUD, so its sources sit outside the menu view.
         Transform music = Make("Music", canvas, true).transform;
-        AudioSource normalMusic = Sound("MenuMusic", music);
-        AudioSource christmasMusic = Sound("ChristmasMusic", music);
+        AudioSource normalMusic = Sound("MenuMusic", music, 60, true);
+        AudioSource christmasMusic = Sound("ChristmasMusic", music, 60, true);
 
         MenuUi menu = View<MenuUi>(UiViewName.Menu);
         Transform view = menu.transform;
@@ -21,8 +21,8 @@ static partial class SceneUi
         menu.paltforms = World<Platforms>();
         menu.backgrounds = World<Backgrounds>();
         menu.foregrounds = World<Foregrounds>();
-        menu.gameplay = Gameplay();
-        menu.gameplayElement = GameplayElement().gameObject;
+        menu.gameplay = GameObject.Find("Gameplay");
+        menu.gameplayElement = GameObject.Find("GameplayElement");
         menu.mainCanvas = mainCanvas;
         menu.mainCamera = Camera.main;
         menu.startBgColor = Color.black;
@@ -68,8 +68,8 @@ static partial class SceneUi
         RectTransform panel = Rect("SettingsPanel", settings.transform);
         settings.buttonParent = panel;
         menu.soundButton = Button("SoundButton", panel, 0, 300, menu.ToggleSound).GetComponent<Image>();
-        menu.soundOnSprite = Blank("SoundOn");
-        menu.soundOffSprite = Blank("SoundOff");
+        menu.soundOnSprite = BlankSprite("SoundOn");
+        menu.soundOffSprite = BlankSprite("SoundOff");
         menu.shareText = Label("ShareText", Button("ShareButton", panel, 0, 200, menu.ShareScreen).transform, "", 0);
         menu.languageText = Label("LanguageText", Img("LanguageButton", panel, 0, 100).transform, "", 0);
         menu.tutorialText = Label("TutorialText", Changer("TutorialButton", panel, 0, 0, UiViewName.Tutorial).transform, "", 0);
@@ -104,14 +104,14 @@ static partial class SceneUi
         gift.randomCharImage = Img("RandomCharImage", gift.randomCharButton.transform);
         Key("new", gift.randomCharButton.transform, 60);
         gift.randomCharParticle = Particles("RandomCharParticle", parent);
-        gift.periodicGiftCoinSprite = Blank("PeriodicGiftCoin");
-        gift.oneTimeGiftCoinSprite = Blank("OneTimeGiftCoin");
-        gift.videoGiftButtonSprite = Blank("VideoGift");
-        gift.videoGiftCoinSprite = Blank("VideoGiftCoin");
-        gift.giftBoxSprite = Blank("GiftBox");
-        gift.oneTimeGiftBoxSprite = Blank("OneTimeGiftBox");
-        gift.randChargiftBoxSprite = Blank("RandomCharGiftBox");
-        gift.giftOpenSprite = Blank("GiftOpen");
+        gift.periodicGiftCoinSprite = BlankSprite("PeriodicGiftCoin");
+        gift.oneTimeGiftCoinSprite = BlankSprite("OneTimeGiftCoin");
+        gift.videoGiftButtonSprite = BlankSprite("VideoGift");
+        gift.videoGiftCoinSprite = BlankSprite("VideoGiftCoin");
+        gift.giftBoxSprite = BlankSprite("GiftBox");
+        gift.oneTimeGiftBoxSprite = BlankSprite("OneTimeGiftBox");
+        gift.randChargiftBoxSprite = BlankSprite("RandomCharGiftBox");
+        gift.giftOpenSprite = BlankSprite("GiftOpen");
         gift.oneTimeFreeGiftThreshold = 2;
         gift.periodicFreeGiftThreshold = 6;
         gift.randomCharPurchaseThreshold = 25;
@@ -153,8 +153,8 @@ static partial class SceneUi
         hud.paltforms = World<Platforms>();
         hud.backgrounds = World<Backgrounds>();
         hud.foregrounds = World<Foregrounds>();
-        hud.gameplay = Gameplay();
-        hud.gameplayElement = GameplayElement();
+        hud.gameplay = GameObject.Find("Gameplay");
+        hud.gameplayElement = GameObject.Find("GameplayElement").transform;
         hud.objects = new GameObject[0];
         hud.flySound = Sound("FlySound", view);
         hud.chrismasParticle = Particles("ChristmasParticle", view);

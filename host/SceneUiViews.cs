@@ -42,10 +42,10 @@ static partial class SceneUi
         PurchaseUi shop = View<PurchaseUi>(UiViewName.Purchase);
         Transform view = shop.transform;
         shop.type = InventoryItemType.Character;
-        shop.selectSprite = Blank("Selected");
-        shop.deselectSprite = Blank("Deselected");
-        shop.lockSprite = Blank("Locked");
-        shop.unlockSprite = Blank("Unlocked");
+        shop.selectSprite = BlankSprite("Selected");
+        shop.deselectSprite = BlankSprite("Deselected");
+        shop.lockSprite = BlankSprite("Locked");
+        shop.unlockSprite = BlankSprite("Unlocked");
         shop.unlockItemColor = Color.white;
         shop.lockItemColor = new Color(0.3f, 0.3f, 0.3f, 1);
         shop.title = Label("ShopTitle", view, "", 750);
@@ -103,14 +103,14 @@ static partial class SceneUi
             BoxCollider2D box = Make("Collider", slice, true).AddComponent<BoxCollider2D>();
             box.isTrigger = true;
             box.size = new Vector2(100, 100);
-            Make("CircleSlice", slice, true).AddComponent<SpriteRenderer>().sprite = Blank("CircleSlice");
+            Make("CircleSlice", slice, true).AddComponent<SpriteRenderer>().sprite = BlankSprite("CircleSlice");
         }
 
         GameObject needle = Make("Needle", view, true, 0, 100 + radius);
         BoxCollider2D tip = needle.AddComponent<BoxCollider2D>();
         tip.isTrigger = true;
         tip.size = new Vector2(20, 20);
-        needle.AddComponent<Niddle>().spinTick = Sound("NeedleTick", view);
+        needle.AddComponent<Niddle>().spinTick = Sound("NeedleTick", view, 0.05f);
 
         GameObject youWin = Make("YouWin", view, true, 0, 100);
         wheelUi.youWinComponent = youWin;
@@ -128,7 +128,7 @@ static partial class SceneUi
         wheelUi.notSufficientRect = Rect("NotEnoughPanel", spinArea, 1200, 0);
         wheelUi.noSufficientText = Label("NotEnoughText", wheelUi.notSufficientRect, "", 0);
         wheelUi.videoButton = Button("WheelVideoButton", view, 0, -650, wheelUi.OnClickVideoButton);
-        wheelUi.spinRunning = Sound("SpinRunningSound", view);
+        wheelUi.spinRunning = Sound("SpinRunningSound", view, 1, true);
         wheelUi.spinStop = Sound("SpinStopSound", view);
         wheelUi.youWin = Sound("YouWinSound", view);
         return wheelUi;
@@ -148,7 +148,7 @@ static partial class SceneUi
         Sprite[] icons = new Sprite[iconNames.Length];
         for (int i = 0; i < icons.Length; i++)
         {
-            icons[i] = Blank(iconNames[i]);
+            icons[i] = BlankSprite(iconNames[i]);
         }
         Set(dialog, "icons", icons);
         GameObject positive = Button("PositiveButton", panel, 0, -100, dialog.OnClickPositive);

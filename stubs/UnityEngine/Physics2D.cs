@@ -1,8 +1,8 @@
 // Stand-in for Unity's 2D physics (Rigidbody2D, Collider2D, Physics2D.Raycast), not the engine: each
-// frame bodies are integrated (gravity x gravityScale, forces, torque, drag, constraints), pushed out of
-// solid colliders along the axis of least penetration, and trigger enter/exit messages are sent for
-// colliders that start/stop overlapping. Colliders are axis-aligned boxes from the object's position
-// and |lossyScale| times size; rotation is ignored.
+// frame bodies are integrated (gravity x gravityScale, forces, torque, angular drag, constraints),
+// pushed out of solid colliders along the axis of least penetration, and trigger enter/exit messages
+// are sent for colliders that start/stop overlapping. Colliders are axis-aligned boxes from the
+// object's position and |lossyScale| times size; rotation is ignored.
 using System;
 using System.Collections.Generic;
 
@@ -36,7 +36,6 @@ namespace UnityEngine
         public bool isKinematic;
         public RigidbodyConstraints2D constraints;
         public float mass = 1f;
-        public float drag;
         public float angularDrag = 0.05f;
 
         private Vector2 force;
@@ -75,8 +74,7 @@ namespace UnityEngine
 
         internal void Integrate(float dt)
         {
-            Vector2 v = velocity + (Physics2D.gravity * gravityScale + force / mass) * dt;
-            velocity = v * (1f / (1f + drag * dt));
+            velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
             angularVelocity = (angularVelocity + torque / mass * Mathf.Rad2Deg * dt) * (1f / (1f + angularDrag * dt));
             force = Vector2.zero;
             torque = 0f;
@@ -148,7 +146,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
+        internal static readonly Vector2 gravity = new Vector2(0f, -9.81f);
 
         /// <summary>Touching within this distance counts as overlapping (keeps a resting body's contact steady).</summary>
         private const float Contact = 0.001f;
