@@ -161,17 +161,26 @@ static class Program
         }
     }
 
-    /// <summary>`show`: the current view, then every visible Text from the top of the screen down.</summary>
+    /// <summary>Half the width of the scene's Canvas (1080 x 1920 units, centred on 0): UI parked beyond it is off screen.</summary>
+    const float CanvasHalfWidth = 540;
+
+    /// <summary>`show`: the current view, then every visible Text on screen from the top down (and in a round the character).</summary>
     static void Show()
     {
         UiView view = UiManager.GetCurrentUiView();
         Console.WriteLine("view: " + (view != null ? view.name.view.ToString() : "none"));
         var texts = Actives<Text>(typeof(Text))
-            .Where(t => t.enabled && !string.IsNullOrWhiteSpace(t.text))
+            .Where(t => t.enabled && !string.IsNullOrWhiteSpace(t.text) && Math.Abs(t.transform.position.x) <= CanvasHalfWidth)
             .OrderByDescending(t => t.transform.position.y);
         foreach (var text in texts)
         {
             Console.WriteLine(text.gameObject.name + ": " + text.text.Replace("\r", "").Replace("\n", " / "));
+        }
+        // In a round the character is on screen as well: where it is.
+        if (view is HudUi && Player.currentPlayer != null)
+        {
+            Vector3 at = Player.currentPlayer.transform.position;
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "character: {0} at {1:0.00}, {2:0.00}", Player.currentPlayer.name, at.x, at.y));
         }
     }
 

@@ -7,22 +7,8 @@ using com.ralvetro.services.PushNotificationService;
 using MelvoVel.Foundation;
 using PelravelHouseAd;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static SceneTools;
-
-/// <summary>Stand-in for a Button's persistent OnClick entry (target, public method, argument); Instantiate re-points the target in a copy.</summary>
-class SceneCall : MonoBehaviour, IPointerClickHandler
-{
-    public MonoBehaviour target;
-    public string method;
-    public Object argument;
-
-    public void OnPointerClick(PointerEventData eventData)
-    {
-        target.GetType().GetMethod(method).Invoke(target, argument == null ? null : new object[] { argument });
-    }
-}
 
 static partial class Scene
 {
@@ -56,6 +42,8 @@ static partial class Scene
         Set(push, "SCENE_TO_SHOW_PN", UiSceneName.Gameplay.ToString());
         Set(push, "averageScoreThreshold", 20);
         Set(push, "expertScoreThreshold", 50);
+
+        Make("SceneLoader").AddComponent<SceneLoader>();
 
         GameObject facebookBar = BuildFacebook(prefabs);
         GameObject gifts = BuildGiftNotification(prefabs);
@@ -136,9 +124,10 @@ static partial class Scene
         fb.profileBar = BlankSprite("ProfileBar");
         fb.userProfileBar = BlankSprite("UserProfileBar");
 
-        // The bar sits top right; the menu slides it (MenuUi's fbPanelStart/End).
+        // The bar sits top right; the menu slides it in from (600, 675) to (430, 675) (MenuUi's
+        // fbPanelEnd/Start), so its buttons sit near its origin to land on screen.
         GameObject bar = Make("FacebookBar", null, true, 600, 675);
-        fb.fbButton = Make("FBButton", bar.transform, true, 450, 0);
+        fb.fbButton = Make("FBButton", bar.transform, true, 50, 0);
         fb.fbButton.AddComponent<Image>();
         fb.fbButton.AddComponent<Animator>();
         Make("FBButtonClosed", fb.fbButton.transform, true).AddComponent<Image>();
@@ -158,7 +147,7 @@ static partial class Scene
         scroll.AddComponent<ScrollRect>();
         fb.FBScrollViewList = Make("FriendRows", scroll.transform, true);
 
-        fb.connect = Make("ConnectButton", bar.transform, true, 250, 0);
+        fb.connect = Make("ConnectButton", bar.transform, true, -150, 0);
         Translated("connect", fb.connect.transform, 0);
         OnClick(fb.connect, fb, "FBLogin");
 
@@ -184,6 +173,10 @@ static partial class Scene
         data.challengeButton = OnClick(Make("ChallengeButton", row.transform, true, 40, -50), data, "Challenge");
         data.inviteButton = OnClick(Make("InviteButton", row.transform, true, -40, -50), fb, "Invite");
         data.logoutButton = OnClick(Make("LogoutButton", row.transform, true, 40, -50), fb, "FBLogout");
+        Translated("send_gift", data.sendGiftButton.transform, 0);
+        Translated("challenge", data.challengeButton.transform, 0);
+        Translated("invite_your_friends", data.inviteButton.transform, 0);
+        Translated("disconnect", data.logoutButton.transform, 0);
         data.inviteButton.SetActive(false);
         data.logoutButton.SetActive(false);
         fb.FBScrollRow = row;
@@ -214,7 +207,7 @@ static partial class Scene
         {
             go.AddComponent<Image>();
         }
-        SceneCall call = go.AddComponent<SceneCall>();
+        SceneButton call = go.AddComponent<SceneButton>();
         call.target = target;
         call.method = method;
         call.argument = argument;

@@ -3,7 +3,32 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
+
+/// <summary>
+/// Stand-in for a UI Button with its OnClick entry as the scene holds it: an action, or a target's public
+/// method (with its argument), which Instantiate re-points in a copy (the buttons inside prefabs).
+/// </summary>
+class SceneButton : MonoBehaviour, IPointerClickHandler
+{
+    public Action onClick;
+    public MonoBehaviour target;
+    public string method;
+    public UnityEngine.Object argument;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (onClick != null)
+        {
+            onClick();
+        }
+        else
+        {
+            target.GetType().GetMethod(method).Invoke(target, argument == null ? null : new object[] { argument });
+        }
+    }
+}
 
 static class SceneTools
 {

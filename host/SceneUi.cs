@@ -3,22 +3,11 @@
 // what a Button's OnClick list would call, so `click <name>` presses it), the shop tiles, the fortune
 // wheel with its needle, the modal dialog, the push, what's-new and featured-ad popups.
 using System;
+using System.Linq;
 using MelvoVel.Foundation;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static SceneTools;
-
-/// <summary>Stand-in for a UI Button with its OnClick list as the scene holds it.</summary>
-class SceneButton : MonoBehaviour, IPointerClickHandler
-{
-    public Action onClick;
-
-    public void OnPointerClick(PointerEventData eventData)
-    {
-        onClick();
-    }
-}
 
 static partial class SceneUi
 {
@@ -112,10 +101,10 @@ static partial class SceneUi
         return source;
     }
 
-    /// <summary>A scene object the world part of the scene holds (built before the UI).</summary>
+    /// <summary>A scene object the world part of the scene holds (built before the UI; the last made, as a kept copy from an earlier load comes first).</summary>
     static T World<T>() where T : UnityEngine.Object
     {
-        T found = UnityEngine.Object.FindObjectOfType<T>();
+        T found = UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault();
         if (found == null)
         {
             throw new InvalidOperationException("SceneUi: the scene has no " + typeof(T).Name);

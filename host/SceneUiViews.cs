@@ -67,6 +67,7 @@ static partial class SceneUi
             item.priceInfo = Label(ids[i] + "Price", tile.transform, "25", -100).gameObject;
         }
         shop.videoPurchaseRect = (RectTransform)Button("VideoPurchaseButton", view, 0, 0, shop.OnClickVideoPurchaseButton).transform;
+        Key("free", shop.videoPurchaseRect, 0);
         shop.videoPurchaseRect.gameObject.SetActive(false);
 
         shop.adRemoveButton = Button("ShopRemoveAdButton", view, 0, -300, shop.OnClickAdRemoveButton);
@@ -128,6 +129,7 @@ static partial class SceneUi
         wheelUi.notSufficientRect = Rect("NotEnoughPanel", spinArea, 1200, 0);
         wheelUi.noSufficientText = Label("NotEnoughText", wheelUi.notSufficientRect, "", 0);
         wheelUi.videoButton = Button("WheelVideoButton", view, 0, -650, wheelUi.OnClickVideoButton);
+        Key("free", wheelUi.videoButton.transform, 0);
         wheelUi.spinRunning = Sound("SpinRunningSound", view, 1, true);
         wheelUi.spinStop = Sound("SpinStopSound", view);
         wheelUi.youWin = Sound("YouWinSound", view);
@@ -187,6 +189,7 @@ static partial class SceneUi
         FeaturedAdUi ad = go.AddComponent<FeaturedAdUi>();
         GameObject panel = Make("FeaturedAdPanel", go.transform, true);
         Set(ad, "parent", panel);
+        Set(ad, "firstTimeAutoLoad", true);
         Set(ad, "featuredAdBg", Img("FeaturedAdBg", panel.transform));
         GameObject image = Make("FeaturedAdImage", panel.transform, true);
         Set(ad, "featuredAd", image.AddComponent<RawImage>());

@@ -119,6 +119,8 @@ static partial class Scene
         GameObject go = platform.gameObject;
         go.transform.localScale = new Vector3(0.5f, 0.7f, 0.5f);
         platform.platform = go.transform;
+        // A moving platform steps range each frame along its wave: 0.01 sways it about 0.6 units.
+        platform.range = 0.01f;
         platform.rb = go.AddComponent<Rigidbody2D>();
         platform.rb.isKinematic = true;
         platform.collider = Box(go, PlatformWidth, PlatformHeight, false);

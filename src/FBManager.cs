@@ -635,9 +635,9 @@ public class FBManager : MonoBehaviour
 			JSONNode data = JSON.Parse(result.RawResult);
 
 			// The first entry is taken as the player's own, and ProfileName and ID are overwritten
-			// from it.
-			ProfileName = "" + (string)data["data"][0]["user"]["name"];
-			ID = "" + (string)data["data"][0]["user"]["id"];
+			// from it when there is one.
+			ProfileName = data["data"].Count > 0 ? (string)data["data"][0]["user"]["name"] : ProfileName;
+			ID = data["data"].Count > 0 ? (string)data["data"][0]["user"]["id"] : ID;
 
 			if(data["data"][0]["score"].AsInt >= score)
 			{

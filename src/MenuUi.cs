@@ -287,6 +287,7 @@ public class MenuUi : UiView
                     int balance = Inventory.GetItemBalance("currency");
                     GameCenterManager.ReportScore(LevelManager.GetSelectedLevelIndex(), currentScore);
                     FBActionHandler.Instance.SendScore(bestScore);
+                    PushNotificationHandler.Instance.SetPlayerExpertise(bestScore);
 
                     // With no revive pending, SchemeManager picks a single follow-up for this
                     // round: a share prompt, a rate prompt, an interstitial or a revive offer. The

@@ -11,5 +11,6 @@ public class SceneLoader : MonoBehaviour
     /// <param name="name">Name of the scene</param>
     public void LoadScene(string name)
     {
+        Application.LoadLevel(name);
     }
 }

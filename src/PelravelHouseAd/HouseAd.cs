@@ -364,6 +364,8 @@ namespace PelravelHouseAd
 						_allPerfectFeaturedAdInfo++;
 					}
 				}
+				// A featured image can load while its house ad is broken: that ad is left out, so no empty slot stays.
+				Array.Resize (ref allPerfectFeaturedAdInfo, _allPerfectFeaturedAdInfo);
 			} else {
 				isReadyHouseAd = false;
 			} // end of if else

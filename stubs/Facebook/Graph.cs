@@ -27,6 +27,7 @@
 //   GET /me/apprequests        {"data":[request...]}
 //   GET /{request id}          the request; DELETE /{request id} removes it: {"success":true}
 //   GET /{user id}/picture     a blank texture, width x height from the query (50 x 50 without)
+// POST and DELETE calls are printed with their form data.
 // Anything else, and every call while signed out, answers a Graph error:
 //   {"error":{"message":..., "type":..., "code":...}} with Error set to the message.
 using System;
@@ -96,6 +97,11 @@ namespace Facebook.Unity
             }
             string[] parts = query.TrimStart('/').Split('?');
             string path = parts[0];
+            if (method != HttpMethod.GET)
+            {
+                Debug.Log("Facebook Graph: " + method + " /" + path
+                    + (formData == null ? "" : " " + string.Join("&", formData.Select(p => p.Key + "=" + p.Value))));
+            }
             var args = new Dictionary<string, string>();
             foreach (string arg in parts.Length > 1 ? parts[1].Split('&') : new string[0])
             {

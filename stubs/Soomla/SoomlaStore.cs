@@ -2,7 +2,8 @@
 // game's virtual items are really kept, persisted in PlayerPrefs under "soomla_balance_<itemId>";
 // goods are bought with virtual currency by their price. Billing is not here: a market purchase
 // answers unpaid (cancelled) and a restore finds nothing; only a test may mark a product paid
-// (SoomlaStore.MarkPaid). Events are raised synchronously.
+// (SoomlaStore.MarkPaid). Initialize raises its event at once (its caller reads the store ready on
+// return); the other events come back from the native store in the next frame, as on a device.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,13 +63,19 @@ namespace Soomla.Store
         {
             if (!Initialized)
             {
-                StoreEvents.OnUnexpectedStoreError(0);
+                Raise(() => StoreEvents.OnUnexpectedStoreError(0));
                 return;
             }
-            StoreEvents.OnRestoreTransactionsStarted();
+            Raise(() => StoreEvents.OnRestoreTransactionsStarted());
             Debug.Log("Store: restore transactions: billing is not here, no purchases found");
             PlayerPrefs.SetInt(RESTORED_KEY, 1);
-            StoreEvents.OnRestoreTransactionsFinished(true);
+            Raise(() => StoreEvents.OnRestoreTransactionsFinished(true));
+        }
+
+        /// <summary>An event from the native store: raised on the main thread in the next frame.</summary>
+        internal static void Raise(Action storeEvent)
+        {
+            NativeMessages.Post(storeEvent);
         }
 
         /// <summary>Test hook: the next market purchase of productId is paid.</summary>
@@ -84,12 +91,12 @@ namespace Soomla.Store
             {
                 Debug.Log(what + ": paid");
                 StoreInventory.GiveItem(item.ID, 1);
-                StoreEvents.OnItemPurchased(item, "");
+                Raise(() => StoreEvents.OnItemPurchased(item, ""));
             }
             else
             {
                 Debug.Log(what + ": billing is not here, not paid");
-                StoreEvents.OnMarketPurchaseCancelled(item);
+                Raise(() => StoreEvents.OnMarketPurchaseCancelled(item));
             }
         }
     }
@@ -129,7 +136,7 @@ namespace Soomla.Store
             }
             TakeItem(price.TargetItemId, price.Amount);
             GiveItem(itemId, 1);
-            StoreEvents.OnItemPurchased(item, "");
+            SoomlaStore.Raise(() => StoreEvents.OnItemPurchased(item, ""));
         }
 
         public static void GiveItem(string itemId, int amount)
@@ -165,7 +172,7 @@ namespace Soomla.Store
             var currency = item as VirtualCurrency;
             if (currency != null)
             {
-                StoreEvents.OnCurrencyBalanceChanged(currency, balance, balance - old);
+                SoomlaStore.Raise(() => StoreEvents.OnCurrencyBalanceChanged(currency, balance, balance - old));
             }
         }
     }

@@ -1,6 +1,6 @@
-// Stand-in for Unity's AudioSource and AudioClip, not the engine: no sound is made; a source counts as
-// playing from Play until its clip's length has passed in unscaled time (or forever when looping),
-// or until Stop. Clips are blank and carry only a name and a length.
+// Stand-in for Unity's AudioSource and AudioClip, not the engine: no sound is made, a line is printed
+// instead; a source counts as playing from Play until its clip's length has passed in unscaled time
+// (or forever when looping), or until Stop. Clips are blank and carry only a name and a length.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -31,12 +31,17 @@ namespace UnityEngine
 
         public void Play()
         {
+            System.Console.WriteLine("Audio: " + clip.name + " plays");
             playing = true;
             startTime = Time.unscaledTime;
         }
 
         public void Stop()
         {
+            if (isPlaying)
+            {
+                System.Console.WriteLine("Audio: " + clip.name + " stops");
+            }
             playing = false;
         }
     }

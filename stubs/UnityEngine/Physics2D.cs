@@ -1,8 +1,8 @@
 // Stand-in for Unity's 2D physics (Rigidbody2D, Collider2D, Physics2D.Raycast), not the engine: each
 // frame bodies are integrated (gravity x gravityScale, forces, torque, angular drag, constraints),
-// pushed out of solid colliders along the axis of least penetration, and trigger enter/exit messages
-// are sent for colliders that start/stop overlapping. Colliders are axis-aligned boxes from the
-// object's position and |lossyScale| times size; rotation is ignored.
+// pushed out of solid colliders along the axis of least penetration (with friction when resting on
+// top), and trigger enter/exit messages are sent for colliders that start/stop overlapping. Colliders
+// are axis-aligned boxes from the object's position and |lossyScale| times size; rotation is ignored.
 using System;
 using System.Collections.Generic;
 
@@ -161,19 +161,29 @@ namespace UnityEngine
                 return;
             }
             Rigidbody2D.all.RemoveAll(b => b.destroyed);
-            foreach (Rigidbody2D body in Rigidbody2D.all.ToArray())
+            // All bodies move first, then each is pushed out where they now overlap, so a body
+            // resting on a falling one stays in touch with it.
+            var moving = Rigidbody2D.all.FindAll(b => !b.isKinematic && b.gameObject.activeInHierarchy);
+            foreach (Rigidbody2D body in moving)
             {
-                if (body != null && !body.isKinematic && body.gameObject.activeInHierarchy)
-                {
-                    body.Integrate(dt);
-                    Resolve(body);
-                }
+                body.Integrate(dt);
+            }
+            foreach (Rigidbody2D body in moving)
+            {
+                Resolve(body, dt);
             }
             UpdatePairs();
         }
 
-        /// <summary>Pushes the body's solid colliders out of other objects' solid colliders, zeroing that velocity component.</summary>
-        private static void Resolve(Rigidbody2D body)
+        /// <summary>Friction of both colliders (Unity's default material: 0.4) on a body resting on top of another.</summary>
+        private const float Friction = 0.4f;
+
+        /// <summary>
+        /// Pushes the body's solid colliders out of other objects' solid colliders, that velocity component
+        /// taking the other's (0 unless it is a moving body); pushed up (resting on top), friction slows
+        /// its x speed by Friction x its weight.
+        /// </summary>
+        private static void Resolve(Rigidbody2D body, float dt)
         {
             foreach (Collider2D own in Collider2D.all)
             {
@@ -196,15 +206,22 @@ namespace UnityEngine
                         continue;
                     }
                     Vector3 p = body.transform.position;
+                    Rigidbody2D pusher = other.attachedRigidbody;
+                    Vector2 carry = pusher != null && !pusher.isKinematic ? pusher.velocity : Vector2.zero;
                     if (px < py)
                     {
                         p.x += ax < bx ? -px : px;
-                        body.velocity.x = 0f;
+                        body.velocity.x = carry.x;
                     }
                     else
                     {
                         p.y += ay < by ? -py : py;
-                        body.velocity.y = 0f;
+                        body.velocity.y = carry.y;
+                        if (ay > by)
+                        {
+                            float slow = Friction * Math.Abs(gravity.y * body.gravityScale) * dt;
+                            body.velocity.x = Math.Sign(body.velocity.x) * Math.Max(0f, Math.Abs(body.velocity.x) - slow);
+                        }
                     }
                     body.transform.position = p;
                 }
@@ -212,8 +229,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Overlapping pairs of live colliders on different bodies/objects (a trigger involved, or two
-        /// solids touching); pairs that ended get OnTriggerExit2D, then new ones OnTriggerEnter2D, on both objects.
+        /// Overlapping pairs of live colliders on different bodies/objects, at least one a trigger; pairs
+        /// that ended get OnTriggerExit2D, then new ones OnTriggerEnter2D, on both objects.
         /// </summary>
         private static void UpdatePairs()
         {
@@ -225,7 +242,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider2D a = live[i], b = live[j];
-                    if (a.gameObject == b.gameObject || (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody))
+                    if (a.gameObject == b.gameObject || (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody)
+                        || !(a.isTrigger || b.isTrigger))
                     {
                         continue;
                     }

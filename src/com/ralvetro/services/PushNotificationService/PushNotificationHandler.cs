@@ -100,13 +100,13 @@ namespace com.ralvetro.services.PushNotificationService
                 // Check Keys ==> get Data
                 if (additionalData.ContainsKey(KEY_VIRTUAL_CURRENCY))
                 {
+                    // The value must be a string holding an integer; a non-string value throws on
+                    // the cast and a non-numeric one throws in int.Parse, before the dictionary is
+                    // cleared and before a pending grant's title and message are touched.
+                    amount = int.Parse(((string)additionalData[KEY_VIRTUAL_CURRENCY]));
                     // An empty or missing server title falls back to the default title.
                     title = !string.IsNullOrEmpty(payload.title) ? payload.title : defaultNotificationTitle;
                     message = payload.body;
-                    // The value must be a string holding an integer; a non-string value throws on
-                    // the cast and a non-numeric one throws in int.Parse, before the dictionary is
-                    // cleared.
-                    amount = int.Parse(((string)additionalData[KEY_VIRTUAL_CURRENCY]));
 
                     // When a UI view is open, or PushNotification has no instance yet, the grant
                     // is only flagged and left in the static fields until shown.

@@ -1,0 +1,67 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Collections.Generic;
+using MelvoVel.Foundation;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Leaderboards and achievements: sign-in at boot, a round's reports, the services' UIs from the menu.</summary>
+public class GameServicesTests
+{
+    [Fact]
+    public void BootSignsInAndTheMenuShowsTheRoundsScore()
+    {
+        string dir = HostRun.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"whats_new\":3,\"tutorial_count\":1}");
+        string output = HostRun.Run("wait 3\ncall MenuUi.Play 0\nwait 3\nhold\nwait 0.4\nrelease\nwait 6\n"
+            + "call MenuUi.ShowLeaderboardUi\nwait 2\ncall MenuUi.ShowAchievementUi\nwait 2\nquit\n", dir);
+        Assert.Contains("Play Games: signed in", output.Substring(0, output.IndexOf("> wait 3")));
+        string score = Regex.Match(output, "Play Games: score (\\d+) reported to jetfly_best_score").Groups[1].Value;
+        Assert.NotEqual("", score);
+        Assert.Contains("Play Games: leaderboards:\n  jetfly_best_score: " + score + "\n", output.Replace("\r", ""));
+        Assert.Contains("Play Games: achievements", output);
+    }
+
+    [Fact]
+    public void RefusedSignInShowsTheNetworkDialogAndNextBootWaitsForThePlayer()
+    {
+        string dir = HostRun.NewDataDir();
+        string refused = HostRun.Run("wait 3\ncall MenuUi.ShowLeaderboardUi\nwait 2\nshow\nclick PositiveButton\nwait 1\n"
+            + "call MenuUi.ShowAchievementUi\nwait 2\nquit\n", dir, new Dictionary<string, string> { ["GAME_SERVICES_REFUSE"] = "1" });
+        Assert.Equal(3, Regex.Matches(refused, "Play Games: sign-in refused").Count);
+        Assert.Contains("ModalBody: There was a problem connecting to the network.", refused);
+        Assert.DoesNotContain("Play Games: achievements", refused);
+
+        // The saved failure stops the boot sign-in; the menu's button signs in.
+        string next = HostRun.Run("wait 3\ncall MenuUi.ShowAchievementUi\nwait 2\nquit\n", dir);
+        int call = next.IndexOf("> call MenuUi.ShowAchievementUi");
+        Assert.DoesNotContain("Play Games: signed in", next.Substring(0, call));
+        Assert.Contains("Play Games: signed in", next.Substring(call));
+        Assert.Contains("Play Games: achievements: none reported", next);
+    }
+}
+
+[Collection("Game statics")]
+public class GameCenterLookupTests
+{
+    [Fact]
+    public void LookupsByLevelKeyFindTheLevelsLeaderboardAndTheOpenAchievementOfAScore()
+    {
+        Assert.Equal("jetfly_best_score", GameCenterManager.GetLeaderboardIdByLevelKey(LevelKey.Level1));
+        Assert.Null(GameCenterManager.GetLeaderboardIdByLevelKey((LevelKey)1));
+
+        Assert.Equal("jetfly_score_25", GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 25));
+        Assert.Null(GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 24));
+        Assert.Null(GameCenterManager.GetAchievementIdByLevelKey((LevelKey)1, 10));
+        PlayerPrefs.SetInt("jetfly_score_10", 1);
+        try
+        {
+            Assert.Null(GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 10));
+        }
+        finally
+        {
+            PlayerPrefs.SetInt("jetfly_score_10", 0);
+        }
+        Assert.Equal("jetfly_score_10", GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 10));
+    }
+}

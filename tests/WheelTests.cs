@@ -1,0 +1,20 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>The fortune wheel through the host.</summary>
+public class WheelTests
+{
+    [Fact]
+    public void SpinTakes100AndPaysTheSliceShownAsWon()
+    {
+        string dir = HostRun.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"whats_new\":3,\"soomla_balance_currency\":150}");
+        string output = HostRun.Run("wait 2\nclick WheelButton\nwait 2.5\ncall FortuneWheelUi.SpinStart\nwait 17\nshow\nquit\n", dir);
+        Match won = Regex.Match(output, "YouWonText: .*\n(25|50|100|200|500): \\1\n");
+        Assert.True(won.Success, output);
+        int balance = 150 - 100 + int.Parse(won.Groups[1].Value);
+        Assert.Contains("WheelBalance: " + balance, output);
+        Assert.Matches("\"soomla_balance_currency\": " + balance + "\\D", File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
+    }
+}
