@@ -2,6 +2,7 @@
 // of their serialized fields, set by name as the scene would.
 using System;
 using System.Reflection;
+using MelvoVel.Foundation;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -86,5 +87,15 @@ static class SceneTools
     public static Sprite BlankSprite(string name)
     {
         return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+    }
+
+    /// <summary>A label whose text is the locale key's translation (a Translator keyed by the object name).</summary>
+    public static Text Translated(string key, Transform parent, float y)
+    {
+        Text label = Label(key, parent, "", y);
+        Translator translator = label.gameObject.AddComponent<Translator>();
+        translator.objectName = key;
+        translator.text = label;
+        return label;
     }
 }

@@ -58,16 +58,6 @@ static partial class SceneUi
         return button;
     }
 
-    /// <summary>A static label translated by a Translator; the object's name is the locale key.</summary>
-    static Text Key(string key, Transform parent, float y)
-    {
-        Text label = Label(key, parent, "", y);
-        Translator translator = label.gameObject.AddComponent<Translator>();
-        translator.objectName = key;
-        translator.text = label;
-        return label;
-    }
-
     /// <summary>A button that opens view (a UiViewChanger, as the menu's and the back buttons are).</summary>
     static UiViewChanger Changer(string name, Transform parent, float x, float y, UiViewName view)
     {

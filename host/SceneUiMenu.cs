@@ -44,7 +44,7 @@ static partial class SceneUi
         // Play (mode 0) and the Christmas mode (1); the periodic revive offer below them.
         GameObject play = Button("PlayButton", view, 0, 100, () => menu.Play(0));
         menu.playButtonRect = (RectTransform)play.transform;
-        Key("tap_to_play", play.transform, -80);
+        Translated("tap_to_play", play.transform, -80);
         Button("ChristmasPlayButton", view, 0, -100, () => menu.Play(1));
         menu.periodicRevivalButton = Button("PeriodicRevivalButton", view, 0, -250, menu.PeriodicRevival);
         menu.periodicCoinReviveIcon = Img("CoinReviveIcon", menu.periodicRevivalButton.transform).gameObject;
@@ -57,13 +57,13 @@ static partial class SceneUi
         RectTransform footer = Rect("Footer", Rect("MenuBottom", view, 0, -800));
         menu.footerButton = footer;
         menu.statText = Label("StatsText", Changer("StatsButton", footer, -300, 0, UiViewName.Stats).transform, "", -60);
-        Key("purchase", Changer("ShopButton", footer, -100, 0, UiViewName.Purchase).transform, -60);
-        Key("fortune_wheel", Changer("WheelButton", footer, 100, 0, UiViewName.FortuneWheel).transform, -60);
+        Translated("purchase", Changer("ShopButton", footer, -100, 0, UiViewName.Purchase).transform, -60);
+        Translated("fortune_wheel", Changer("WheelButton", footer, 100, 0, UiViewName.FortuneWheel).transform, -60);
 
         // Settings: the button slides in a panel of buttons; tapping the backdrop closes it.
         SettingsButton settings = Make("Settings", view, true).AddComponent<SettingsButton>();
         menu.settingsMenu = settings;
-        Key("settings", Button("SettingsButton", footer, 300, 0, settings.Open).transform, -60);
+        Translated("settings", Button("SettingsButton", footer, 300, 0, settings.Open).transform, -60);
         settings.buttonPanel = Button("SettingsBackdrop", settings.transform, 0, 0, settings.Close);
         RectTransform panel = Rect("SettingsPanel", settings.transform);
         settings.buttonParent = panel;
@@ -74,7 +74,7 @@ static partial class SceneUi
         menu.languageText = Label("LanguageText", Img("LanguageButton", panel, 0, 100).transform, "", 0);
         menu.tutorialText = Label("TutorialText", Changer("TutorialButton", panel, 0, 0, UiViewName.Tutorial).transform, "", 0);
         menu.moreGamesText = Label("MoreGamesText", Button("MoreGamesButton", panel, 0, -100, HouseAd.LoadMoreGameScene).transform, "", 0);
-        Key("rate", Button("RateButton", panel, 0, -200, menu.Rate).transform, 0);
+        Translated("rate", Button("RateButton", panel, 0, -200, menu.Rate).transform, 0);
         Button("RemoveAdButton", panel, 0, -300, menu.RemoveAd);
         Button("LeaderboardButton", panel, -150, -400, menu.ShowLeaderboardUi);
         Button("AchievementsButton", panel, 150, -400, menu.ShowAchievementUi);
@@ -94,7 +94,7 @@ static partial class SceneUi
     {
         var gift = new GiftButton();
         gift.freeGiftBtnBg = Img("FreeGiftBackground", parent, 300, 0).gameObject;
-        Key("free", gift.freeGiftBtnBg.transform, 60);
+        Translated("free", gift.freeGiftBtnBg.transform, 60);
         gift.oneTimeGiftButton = Button("OneTimeGiftButton", parent, 300, 0, menu.GiveOneTimeGift).GetComponent<Image>();
         gift.periodicGiftButton = Button("PeriodicGiftButton", parent, 300, 0, menu.GivePeriodicCoinGift).GetComponent<Image>();
         gift.videoGiftButton = Button("VideoGiftButton", parent, 300, 0, menu.GiveVideoCoinGift).GetComponent<Image>();
@@ -102,7 +102,7 @@ static partial class SceneUi
         gift.randomCharButton = Button("RandomCharButton", parent, -300, 0, menu.GiveRandomChar);
         gift.randomCharButtonImg = gift.randomCharButton.GetComponent<Image>();
         gift.randomCharImage = Img("RandomCharImage", gift.randomCharButton.transform);
-        Key("new", gift.randomCharButton.transform, 60);
+        Translated("new", gift.randomCharButton.transform, 60);
         gift.randomCharParticle = Particles("RandomCharParticle", parent);
         gift.periodicGiftCoinSprite = BlankSprite("PeriodicGiftCoin");
         gift.oneTimeGiftCoinSprite = BlankSprite("OneTimeGiftCoin");
@@ -135,7 +135,7 @@ static partial class SceneUi
         Set(whatsNew, "bodyStartScale", Vector3.one);
         Set(whatsNew, "bodyEndScale", Vector3.zero);
         Set(whatsNew, "newUpdateText", Label("NewUpdateText", body, "", 200));
-        Set(whatsNew, "modeTitleText", Key("new", body, 100));
+        Set(whatsNew, "modeTitleText", Translated("new", body, 100));
         Set(whatsNew, "modeNameText", Label("ModeName", body, "Christmas mode", 50));
         Set(whatsNew, "newCharacterText", Label("NewCharacterText", body, "", -50));
         Button("WhatsNewCloseButton", body, 0, -200, whatsNew.CloseUI);

@@ -14,7 +14,7 @@ static partial class SceneUi
         Transform view = tutorial.transform;
         tutorial.header = Rect("TutorialHeader", Rect("TutorialTop", view, 0, 800), 0, -40);
         tutorial.tutorialText = Label("TutorialText", tutorial.header, "", 0);
-        Key("tap", view, 0);
+        Translated("tap", view, 0);
         // OK goes back to the menu, where Play now starts a game.
         tutorial.menuView = Changer("TutorialOkButton", view, 0, -600, UiViewName.Menu);
         tutorial.okText = Label("OkText", tutorial.menuView.transform, "", 0);
@@ -31,7 +31,7 @@ static partial class SceneUi
         Set(stats, "totalScore", Label("TotalScore", view, "", 150));
         Set(stats, "average", Label("AverageScore", view, "", 0));
         Set(stats, "timeSpent", Label("TimeSpent", view, "", -150));
-        Key("share", Button("StatsShareButton", view, 0, -450, stats.ShareScreen).transform, 0);
+        Translated("share", Button("StatsShareButton", view, 0, -450, stats.ShareScreen).transform, 0);
         Set(stats, "viewChanger", Changer("StatsBackButton", view, -450, 850, UiViewName.Menu));
         return stats;
     }
@@ -55,7 +55,7 @@ static partial class SceneUi
         shop.viewChanger = Changer("ShopBackButton", view, -450, 850, UiViewName.Menu);
 
         Transform items = Rect("Items", view, 0, 200);
-        Key("char_names", items, 150);
+        Translated("char_names", items, 150);
         string[] ids = { "char1", "char2", "char3" };
         for (int i = 0; i < ids.Length; i++)
         {
@@ -67,7 +67,7 @@ static partial class SceneUi
             item.priceInfo = Label(ids[i] + "Price", tile.transform, "25", -100).gameObject;
         }
         shop.videoPurchaseRect = (RectTransform)Button("VideoPurchaseButton", view, 0, 0, shop.OnClickVideoPurchaseButton).transform;
-        Key("free", shop.videoPurchaseRect, 0);
+        Translated("free", shop.videoPurchaseRect, 0);
         shop.videoPurchaseRect.gameObject.SetActive(false);
 
         shop.adRemoveButton = Button("ShopRemoveAdButton", view, 0, -300, shop.OnClickAdRemoveButton);
@@ -129,7 +129,7 @@ static partial class SceneUi
         wheelUi.notSufficientRect = Rect("NotEnoughPanel", spinArea, 1200, 0);
         wheelUi.noSufficientText = Label("NotEnoughText", wheelUi.notSufficientRect, "", 0);
         wheelUi.videoButton = Button("WheelVideoButton", view, 0, -650, wheelUi.OnClickVideoButton);
-        Key("free", wheelUi.videoButton.transform, 0);
+        Translated("free", wheelUi.videoButton.transform, 0);
         wheelUi.spinRunning = Sound("SpinRunningSound", view, 1, true);
         wheelUi.spinStop = Sound("SpinStopSound", view);
         wheelUi.youWin = Sound("YouWinSound", view);
@@ -176,7 +176,7 @@ static partial class SceneUi
         Set(push, "panel", panel);
         Set(push, "title", Label("PushTitle", panel.transform, "", 250));
         Set(push, "message", Label("PushMessage", panel.transform, "", 150));
-        Key("these_rubies_are", panel.transform, 50);
+        Translated("these_rubies_are", panel.transform, 50);
         Set(push, "amount", Label("PushAmount", panel.transform, "", 0));
         Button("PushCloseButton", panel.transform, 0, -200, push.HideNotification);
         panel.SetActive(false);

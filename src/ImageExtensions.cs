@@ -209,7 +209,7 @@ public static class ImageExtensions
     /// </summary>
     public static float LeftEdge(this Camera camera)
     {
-        return camera.transform.position.x - camera.orthographicSize * ((float)Screen.width / Screen.height);
+        return camera.transform.position.x - camera.orthographicSize * camera.aspect;
     }
 
     /// <summary>
@@ -217,7 +217,7 @@ public static class ImageExtensions
     /// </summary>
     public static float RightEdge(this Camera camera)
     {
-        return camera.transform.position.x + camera.orthographicSize * ((float)Screen.width / Screen.height);
+        return camera.transform.position.x + camera.orthographicSize * camera.aspect;
     }
 
     #endregion

@@ -17,8 +17,7 @@ public class FacebookTests
             ""friends"": [{""id"": ""12"", ""name"": ""Bo Chan"", ""score"": 12}, {""id"": ""11"", ""name"": ""Ann Lee"", ""score"": 40}],
             ""requests"": [{""id"": ""r1"", ""from"": {""id"": ""11"", ""name"": ""Ann Lee""},
                 ""object"": {""id"": ""1392415254105513"", ""type"": ""gift""}}]}");
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"whats_new\":3}");
+        string dir = HostRun.NewDataDir("{\"whats_new\":3}");
         string output = HostRun.Run("wait 3\ncall FBActionHandler.FBLogin\nclick FBButton\nwait 3.5\nshow\n"
             + "call FBActionHandler.GetRequests\nclick LogoutButton\nwait 1\nshow\nquit\n", dir,
             new Dictionary<string, string> { { "FB_GRAPH", graph } });

@@ -11,8 +11,7 @@ public class GameServicesTests
     [Fact]
     public void BootSignsInAndTheMenuShowsTheRoundsScore()
     {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"whats_new\":3,\"tutorial_count\":1}");
+        string dir = HostRun.NewDataDir("{\"whats_new\":3,\"tutorial_count\":1}");
         string output = HostRun.Run("wait 3\ncall MenuUi.Play 0\nwait 3\nhold\nwait 0.4\nrelease\nwait 6\n"
             + "call MenuUi.ShowLeaderboardUi\nwait 2\ncall MenuUi.ShowAchievementUi\nwait 2\nquit\n", dir);
         Assert.Contains("Play Games: signed in", output.Substring(0, output.IndexOf("> wait 3")));

@@ -9,10 +9,15 @@ using System.IO;
 /// </summary>
 public static class HostRun
 {
-    public static string NewDataDir()
+    /// <summary>A fresh PlayerPrefs folder, preset with the given playerprefs.json content when there is one.</summary>
+    public static string NewDataDir(string prefs = null)
     {
         var dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
+        if (prefs != null)
+        {
+            File.WriteAllText(Path.Combine(dir, "playerprefs.json"), prefs);
+        }
         return dir;
     }
 

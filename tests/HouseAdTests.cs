@@ -45,9 +45,8 @@ public class HouseAdTests
         var requests = new ConcurrentQueue<string>();
         string list = null;
         Task.Run(() => Serve(listener, requests, () => list));
-        string dir = HostRun.NewDataDir();
         // gameA was the last featured ad shown: any other featured one in the list would be picked.
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"last_showed_ad_index\":100}");
+        string dir = HostRun.NewDataDir("{\"last_showed_ad_index\":100}");
         list = "[true, [" + Game("gameA", 100, "gameA", true) + "," + Game("gameB", 200, "broken", true) + "," + Game("gameC", 300, "gameC", false) + "]]";
         // A preloaded game shows first (the list came before its images); closed, the next show picks a loaded one.
         string first = HostRun.Run(Granted + "wait 2\nclick FeaturedAdClose\nwait 1\ncall HouseAd.ShowFeaturedAdUi 18\nwait 1.5\n"

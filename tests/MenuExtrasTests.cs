@@ -10,13 +10,6 @@ using Xunit;
 /// <summary>Menu extras through the host: free gifts, stats, sound and share.</summary>
 public class MenuExtrasTests
 {
-    static string Prefs(string json)
-    {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), json);
-        return dir;
-    }
-
     static string Ticks(double hoursAgo)
     {
         return DateTime.Now.AddHours(-hoursAgo).Ticks.ToString();
@@ -25,7 +18,7 @@ public class MenuExtrasTests
     [Fact]
     public void EachGiftAddsItsAmountOnceAndIsNotOfferedAgain()
     {
-        string dir = Prefs("{\"whats_new\":3,\"periodic_free_gift\":\"" + Ticks(7)
+        string dir = HostRun.NewDataDir("{\"whats_new\":3,\"periodic_free_gift\":\"" + Ticks(7)
             + "\",\"level1_score_data\":\"{\\\"totalPlayed\\\":3}\"}");
         string once = HostRun.Run("wait 3\ncall MenuUi.GiveOneTimeGift\nwait 2\ncall MenuUi.GiveOneTimeGift\nwait 2\nshow\nquit\n", dir);
         Assert.Contains("Balance: 80", once);
@@ -51,7 +44,7 @@ public class MenuExtrasTests
     {
         string round = "call MenuUi.Play 0\nwait 3\nhold\nwait 0.4\nrelease\nwait 6\n";
         string output = HostRun.Run("wait 2\n" + round + round + "click StatsButton\nwait 2.5\nshow\nquit\n",
-            Prefs("{\"whats_new\":3,\"tutorial_count\":1,\"level1_score_data\":"
+            HostRun.NewDataDir("{\"whats_new\":3,\"tutorial_count\":1,\"level1_score_data\":"
                 + "\"{\\\"bestScore\\\":4,\\\"totalPlayed\\\":1,\\\"totalScore\\\":4,\\\"totalTimespent\\\":3720}\"}"));
         int[] scores = Regex.Matches(output, "Analytics: Score (\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         Assert.Equal(2, scores.Length);
@@ -66,7 +59,7 @@ public class MenuExtrasTests
     [Fact]
     public void MuteIsKeptAcrossStartsAndMutedSoundsDoNotPlay()
     {
-        string dir = Prefs("{\"whats_new\":3}");
+        string dir = HostRun.NewDataDir("{\"whats_new\":3}");
         string first = HostRun.Run("wait 3\ncall MenuUi.ToggleSound\nquit\n", dir);
         Assert.Contains("Audio: MenuMusic stops", first);
 
@@ -84,7 +77,7 @@ public class MenuExtrasTests
     public void ShareAsksPermissionOnceAndFillsTheBestScore()
     {
         string output = HostRun.Run("wait 3\ncall MenuUi.ShareScreen\nwait 2\ncall MenuUi.ShareScreen\nwait 2\nquit\n",
-            Prefs("{\"whats_new\":3,\"level1_score_data\":\"{\\\"bestScore\\\":42}\"}"));
+            HostRun.NewDataDir("{\"whats_new\":3,\"level1_score_data\":\"{\\\"bestScore\\\":42}\"}"));
         Assert.Single(Regex.Matches(output, "permission android.permission.WRITE_EXTERNAL_STORAGE asked"));
         Assert.Equal(2, Regex.Matches(output, "share \"My score\": I just managed a score of 42!").Count);
 

@@ -7,8 +7,7 @@ public class PushTests
     [Fact]
     public void APushGrantsItsRubiesOnceInAPopupShownOnTheMenu()
     {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"whats_new\":3}");
+        string dir = HostRun.NewDataDir("{\"whats_new\":3}");
         string output = HostRun.Run("wait 3\npush Gift|Here are rubies|50\nwait 1\nshow\nback\nwait 2\nshow\n"
             + "click StatsButton\nwait 3\npush |Stats open|7\npush Hi|no rubies|\npush Bad|amount|abc\n"
             + "click StatsBackButton\nwait 3\nshow\nquit\n", dir);

@@ -32,8 +32,7 @@ public class RoundTests
     [Fact]
     public void SeededRoundScoresEachNewLandingPicksRubiesAndEndsAtTheMenuWhichKeepsItAfterRestart()
     {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"tutorial_count\": 1}");
+        string dir = HostRun.NewDataDir("{\"tutorial_count\": 1}");
         var seed = new Dictionary<string, string> { ["GAME_SEED"] = "14" };
         // Seed 14: the first platform (with a ruby) is 0.4 s of flight away, the second (with a ruby) 0.4 s
         // further; a 0.08 s hop in between comes down on the first again.

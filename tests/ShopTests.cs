@@ -10,9 +10,7 @@ public class ShopTests
     [Fact]
     public void CharactersBoughtForRubiesAndByVideoAreSelectedAndFlown()
     {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"),
-            "{\"whats_new\":3,\"tutorial_count\":1,\"soomla_balance_currency\":25}");
+        string dir = HostRun.NewDataDir("{\"whats_new\":3,\"tutorial_count\":1,\"soomla_balance_currency\":25}");
         string output = HostRun.Run("wait 2\nclick ShopButton\nwait 2.5\nclick char2\nwait 0.5\nshow\n"
             + "click PositiveButton\nclick char3\nwait 0.5\ncall PurchaseUi.OnClickVideoPurchaseButton\nwait 2\nshow\n"
             + "click PositiveButton\nclick ShopBackButton\nwait 2.5\nclick PlayButton\nwait 1.5\nquit\n", dir);

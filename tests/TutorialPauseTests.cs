@@ -7,9 +7,7 @@ public class TutorialPauseTests
     /// <summary>A data folder where the tutorial was seen once, so Play starts a round.</summary>
     static string TutorialSeen()
     {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"tutorial_count\": 1}");
-        return dir;
+        return HostRun.NewDataDir("{\"tutorial_count\": 1}");
     }
 
     static string Character(string show)

@@ -8,8 +8,7 @@ public class WheelTests
     [Fact]
     public void SpinTakes100AndPaysTheSliceShownAsWon()
     {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"whats_new\":3,\"soomla_balance_currency\":150}");
+        string dir = HostRun.NewDataDir("{\"whats_new\":3,\"soomla_balance_currency\":150}");
         string output = HostRun.Run("wait 2\nclick WheelButton\nwait 2.5\ncall FortuneWheelUi.SpinStart\nwait 17\nshow\nquit\n", dir);
         Match won = Regex.Match(output, "YouWonText: .*\n(25|50|100|200|500): \\1\n");
         Assert.True(won.Success, output);
