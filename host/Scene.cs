@@ -91,6 +91,8 @@ static partial class Scene
         }
         Set(manager, "adNetworks", networks);
         Set(manager, "adPriorities", priorities);
+        // The ad flow's own log ("AdManager : ..."): which network showed what, and its events arriving.
+        Set(manager, "_debugMode", true);
     }
 
     static Id Id(string id)
@@ -212,15 +214,5 @@ static partial class Scene
         call.method = method;
         call.argument = argument;
         return go;
-    }
-
-    /// <summary>A label whose text is the locale key's translation (a Translator keyed by the object name).</summary>
-    static Text Translated(string key, Transform parent, float y)
-    {
-        Text label = Label(key, parent, "", y);
-        Translator translator = label.gameObject.AddComponent<Translator>();
-        translator.objectName = key;
-        translator.text = label;
-        return label;
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the Google Mobile Ads SDK (AdMob), not the SDK: an ad loads at once when asked (OnAdLoaded
-// at once); showing one prints what was shown and raises the SDK's events in the next frame, as the SDK
-// calls back on the main thread: opening, then (reward video) rewarded, then closed.
+// Stand-in for the Google Mobile Ads SDK (AdMob), not the SDK: an ad loads at once when asked (a reward
+// video raises OnAdLoaded at once); showing one prints what was shown and raises the SDK's events in the next
+// frame, as the SDK calls back on the main thread: opening, then (reward video) rewarded, then closed.
 using System;
 using UnityEngine;
 
@@ -55,8 +55,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class BannerView
@@ -94,7 +92,6 @@ namespace GoogleMobileAds.Api
         private readonly string adUnitId;
         private bool loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
@@ -113,7 +110,6 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         public void Show()
@@ -164,7 +160,7 @@ namespace GoogleMobileAds.Api
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>The player watches the whole video and gets the ad unit's reward (1 "Reward").</summary>
+        /// <summary>The player watches the whole video and gets the ad unit's reward.</summary>
         public void Show()
         {
             if (!loaded)
@@ -177,7 +173,7 @@ namespace GoogleMobileAds.Api
             NativeMessages.Post(() =>
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
-                OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });
+                OnAdRewarded?.Invoke(this, new Reward());
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }
