@@ -9,16 +9,23 @@ using Xunit;
 public class GameServicesTests
 {
     [Fact]
-    public void BootSignsInAndTheMenuShowsTheRoundsScore()
+    public void BootSignsInAndARoundReportsItsMilestoneAndScore()
     {
+        // Seed 2: these waits and holds land on ten platforms, the first achievement's milestone.
+        string round = "";
+        foreach (var (pause, hold) in new[] { (0.2, 0.3), (0.2, 0.4), (0.8, 0.45), (0.2, 0.6), (0.2, 0.45), (0.2, 0.45), (0.2, 0.6), (0.2, 0.8), (0.2, 0.8), (0.2, 0.2) })
+        {
+            round += $"wait {pause}\nhold\nwait {hold}\nrelease\n";
+        }
         string dir = HostRun.NewDataDir("{\"whats_new\":3,\"tutorial_count\":1}");
-        string output = HostRun.Run("wait 3\ncall MenuUi.Play 0\nwait 3\nhold\nwait 0.4\nrelease\nwait 6\n"
-            + "call MenuUi.ShowLeaderboardUi\nwait 2\ncall MenuUi.ShowAchievementUi\nwait 2\nquit\n", dir);
+        string output = HostRun.Run("wait 3\ncall MenuUi.Play 0\nwait 3\n" + round + "wait 6\n"
+            + "call MenuUi.ShowLeaderboardUi\nwait 2\ncall MenuUi.ShowAchievementUi\nwait 2\nquit\n", dir,
+            new Dictionary<string, string> { ["GAME_SEED"] = "2" });
         Assert.Contains("Play Games: signed in", output.Substring(0, output.IndexOf("> wait 3")));
-        string score = Regex.Match(output, "Play Games: score (\\d+) reported to jetfly_best_score").Groups[1].Value;
-        Assert.NotEqual("", score);
-        Assert.Contains("Play Games: leaderboards:\n  jetfly_best_score: " + score + "\n", output.Replace("\r", ""));
-        Assert.Contains("Play Games: achievements", output);
+        Assert.Contains("Play Games: achievement jetfly_score_10 at 100%", output);
+        Assert.Contains("Play Games: score 10 reported to jetfly_best_score", output);
+        Assert.Contains("Play Games: leaderboards:\n  jetfly_best_score: 10\n", output.Replace("\r", ""));
+        Assert.Contains("Play Games: achievements:\n  jetfly_score_10: 100%", output.Replace("\r", ""));
     }
 
     [Fact]
