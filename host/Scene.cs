@@ -37,9 +37,7 @@ static partial class Scene
 
         PushNotificationHandler push = Make("PushNotificationHandler").AddComponent<PushNotificationHandler>();
         Set(push, "oneSignalId_Android", "jetfly-onesignal-app");
-        Set(push, "oneSignalId_Iphone", "jetfly-onesignal-app");
         Set(push, "googleAppId", "jetfly-google-project");
-        Set(push, "SCENE_TO_SHOW_PN", UiSceneName.Gameplay.ToString());
         Set(push, "averageScoreThreshold", 20);
         Set(push, "expertScoreThreshold", 50);
 

@@ -48,13 +48,17 @@ static class SceneTools
     /// <summary>Sets a serialized field (public or private, declared on the type or a base class).</summary>
     public static void Set(object target, string field, object value)
     {
+        Field(target, field).SetValue(target, value);
+    }
+
+    static FieldInfo Field(object target, string field)
+    {
         for (var type = target.GetType(); type != null; type = type.BaseType)
         {
             var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
             if (info != null)
             {
-                info.SetValue(target, value);
-                return;
+                return info;
             }
         }
         throw new MissingFieldException(target.GetType().Name, field);
@@ -71,16 +75,8 @@ static class SceneTools
     /// <summary>Sets an enum field (its type may be private to the script) by member name.</summary>
     public static void SetEnum(object target, string field, string member)
     {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                info.SetValue(target, Enum.Parse(info.FieldType, member));
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
+        FieldInfo info = Field(target, field);
+        info.SetValue(target, Enum.Parse(info.FieldType, member));
     }
 
     /// <summary>A blank sprite (1 x 1 texture) named name.</summary>

@@ -25,10 +25,8 @@ static partial class SceneUi
         menu.gameplayElement = GameObject.Find("GameplayElement");
         menu.mainCanvas = mainCanvas;
         menu.mainCamera = Camera.main;
-        menu.startBgColor = Color.black;
         menu.bgSoundNormal = normalMusic;
         menu.bgSoundChristmas = christmasMusic;
-        menu.btnAnimator = new Animator[0];
 
         // Header: last and best score, balance; the best-score celebration above them.
         RectTransform header = Rect("Header", Rect("MenuTop", view, 0, 800));

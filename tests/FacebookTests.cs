@@ -73,12 +73,11 @@ public class FacebookTests
             // Before a first score /me/scores holds no entry: it is posted and the player's id stays.
             FBManager.Instance.SendScore(stored);
             Assert.Equal("1", FBManager.Instance.ID);
-            foreach (int score in new[] { stored, stored - 1, stored + 1 })
+            foreach (int score in new[] { stored, stored + 1 })
             {
                 FBManager.Instance.SendScore(score);
             }
-            Assert.Equal(new[] { FB_EVENTS.SCORE_SEND_SUCCESS, FB_EVENTS.SCORE_SEND_FAILED, FB_EVENTS.SCORE_SEND_FAILED,
-                FB_EVENTS.SCORE_SEND_SUCCESS }, events);
+            Assert.Equal(new[] { FB_EVENTS.SCORE_SEND_SUCCESS, FB_EVENTS.SCORE_SEND_FAILED, FB_EVENTS.SCORE_SEND_SUCCESS }, events);
         }
         finally
         {

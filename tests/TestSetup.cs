@@ -12,6 +12,7 @@ static class TestSetup
     internal static void Init()
     {
         System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.NewDataDir());
+        System.Environment.SetEnvironmentVariable("GAME_SEED", "1");
     }
 }
 

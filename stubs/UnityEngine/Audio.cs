@@ -29,8 +29,13 @@ namespace UnityEngine
             get { return playing && clip != null && (loop || Time.unscaledTime - startTime < clip.length); }
         }
 
+        /// <summary>Without a clip there is nothing to play, as in Unity.</summary>
         public void Play()
         {
+            if (clip == null)
+            {
+                return;
+            }
             System.Console.WriteLine("Audio: " + clip.name + " plays");
             playing = true;
             startTime = Time.unscaledTime;

@@ -90,7 +90,8 @@ namespace UnityEngine
                     Send(script, "Start");
                 }
             }
-            foreach (MonoBehaviour script in Live())
+            NativeMessages.Deliver();
+            foreach (MonoBehaviour script in Live().Where(script => script.started))
             {
                 Send(script, "Update");
             }
@@ -102,7 +103,7 @@ namespace UnityEngine
                     Send(call.owner, call.method);
                 }
             }
-            foreach (MonoBehaviour script in Live())
+            foreach (MonoBehaviour script in Live().Where(script => script.started))
             {
                 Send(script, "LateUpdate");
             }

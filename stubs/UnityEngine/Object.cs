@@ -98,14 +98,24 @@ namespace UnityEngine
             var made = new List<Component>();
             GameObject copy = CloneTree(source, parent, map, made);
             copy.objectName = source.objectName + "(Clone)";
+            if (parent == null)
+            {
+                copy.transform.position = source.transform.position;
+                copy.transform.rotation = source.transform.rotation;
+            }
             foreach (Component from in made)
             {
                 object to = map[from];
                 for (Type type = from.GetType(); type != typeof(Component); type = type.BaseType)
                 {
+                    // The engine's own components keep all their state; a script keeps what Unity saves.
+                    bool engine = type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        field.SetValue(to, CopyValue(field.GetValue(from), field.GetValue(to), map, 0));
+                        if (engine || Saved(field))
+                        {
+                            field.SetValue(to, CopyValue(field.GetValue(from), field.GetValue(to), map, 0));
+                        }
                     }
                 }
             }
@@ -114,6 +124,12 @@ namespace UnityEngine
                 EngineHost.Refresh((Component)map[from]);
             }
             return (T)map[original];
+        }
+
+        /// <summary>What Unity saves of a script: public fields that are not [NonSerialized], and [SerializeField] ones.</summary>
+        private static bool Saved(FieldInfo field)
+        {
+            return field.IsPublic ? !field.IsNotSerialized : field.IsDefined(typeof(SerializeField), false);
         }
 
         private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> made)
@@ -183,7 +199,7 @@ namespace UnityEngine
             object copy = Activator.CreateInstance(type, true);
             for (Type level = type; level != null; level = level.BaseType)
             {
-                foreach (FieldInfo field in level.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo field in level.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(Saved))
                 {
                     field.SetValue(copy, CopyValue(field.GetValue(value), field.GetValue(copy), map, depth + 1));
                 }

@@ -26,9 +26,7 @@ namespace MelvoVel.Foundation
         {
             return uiConfig ??= new UiConfig
             {
-                defaultView = new UiSceneView { scene = UiSceneName.Gameplay, view = UiViewName.Menu },
-                sceneNames = new List<string>(Enum.GetNames(typeof(UiSceneName))),
-                viewNames = new List<string>(Enum.GetNames(typeof(UiViewName)))
+                defaultView = new UiSceneView { scene = UiSceneName.Gameplay, view = UiViewName.Menu }
             };
         }
 

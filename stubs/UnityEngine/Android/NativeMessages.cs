@@ -1,25 +1,18 @@
 // Stand-in for the player's native-to-script message queue (UnitySendMessage and the SDKs' main-thread
-// callbacks), not the player: what a native plugin sends is delivered in the next frame's Update, as on
-// a device. Used by the Android bridge and the ad SDK stand-ins.
+// callbacks), not the player: what a native plugin sends is delivered in the next frame, before Update,
+// as on a device. Used by the Android bridge and the ad SDK stand-ins.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    internal sealed class NativeMessages : MonoBehaviour
+    internal static class NativeMessages
     {
-        private static NativeMessages pump;
         private static readonly List<Action> queue = new List<Action>();
 
         /// <summary>Runs action on the main thread in the next frame.</summary>
         internal static void Post(Action action)
         {
-            if (pump == null)
-            {
-                var go = new GameObject("NativeMessages");
-                DontDestroyOnLoad(go);
-                pump = go.AddComponent<NativeMessages>();
-            }
             queue.Add(action);
         }
 
@@ -38,7 +31,8 @@ namespace UnityEngine
             });
         }
 
-        private void Update()
+        /// <summary>EngineHost calls this once a frame, before Update: what was posted until now is delivered.</summary>
+        internal static void Deliver()
         {
             Action[] due = queue.ToArray();
             queue.Clear();
