@@ -1,9 +1,9 @@
 // Stand-in for the Soomla Store SDK (store, inventory, events), not the SDK: the balances of the
 // game's virtual items are really kept, persisted in PlayerPrefs under "soomla_balance_<itemId>";
 // goods are bought with virtual currency by their price. Billing is not here: a market purchase
-// answers unpaid (cancelled) and a restore finds nothing; only a test may mark a product paid
-// (SoomlaStore.MarkPaid). Initialize raises its event at once (its caller reads the store ready on
-// return); the other events come back from the native store in the next frame, as on a device.
+// answers unpaid (cancelled) and a restore finds nothing. Initialize raises its event at once (its
+// caller reads the store ready on return); the other events come back from the native store in the
+// next frame, as on a device.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +26,6 @@ namespace Soomla.Store
     {
         private const string RESTORED_KEY = "soomla_transactions_restored";
         private static readonly Dictionary<string, VirtualItem> items = new Dictionary<string, VirtualItem>();
-        private static readonly HashSet<string> paid = new HashSet<string>();
 
         public static bool Initialized { get; private set; }
 
@@ -78,26 +77,11 @@ namespace Soomla.Store
             NativeMessages.Post(storeEvent);
         }
 
-        /// <summary>Test hook: the next market purchase of productId is paid.</summary>
-        public static void MarkPaid(string productId)
-        {
-            paid.Add(productId);
-        }
-
         internal static void BuyWithMarket(PurchasableVirtualItem item, MarketItem market)
         {
             string what = "Store: market purchase of " + market.ProductId + " (" + market.Price + ")";
-            if (paid.Remove(market.ProductId))
-            {
-                Debug.Log(what + ": paid");
-                StoreInventory.GiveItem(item.ID, 1);
-                Raise(() => StoreEvents.OnItemPurchased(item, ""));
-            }
-            else
-            {
-                Debug.Log(what + ": billing is not here, not paid");
-                Raise(() => StoreEvents.OnMarketPurchaseCancelled(item));
-            }
+            Debug.Log(what + ": billing is not here, not paid");
+            Raise(() => StoreEvents.OnMarketPurchaseCancelled(item));
         }
     }
 

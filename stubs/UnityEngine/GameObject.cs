@@ -83,35 +83,6 @@ namespace UnityEngine
             return components.OfType<T>().FirstOrDefault();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(type.IsInstanceOfType);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return components.OfType<T>().ToArray();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var found = new List<T>();
-            Collect(this, includeInactive, found);
-            return found.ToArray();
-        }
-
-        private static void Collect<T>(GameObject gameObject, bool includeInactive, List<T> found)
-        {
-            if (includeInactive || gameObject.activeInHierarchy)
-            {
-                found.AddRange(gameObject.components.OfType<T>());
-                foreach (Transform child in gameObject.transform.children)
-                {
-                    Collect(child.gameObject, includeInactive, found);
-                }
-            }
-        }
-
         /// <summary>Calls the named method (private too) on every script of this active object; no error without receiver.</summary>
         public void SendMessage(string methodName, object value = null)
         {
