@@ -42,11 +42,6 @@ public static class AppLovin
 
     public static void ShowInterstitial()
     {
-        if (!interstitialLoaded)
-        {
-            Console.WriteLine("AppLovin: no interstitial loaded");
-            return;
-        }
         interstitialLoaded = false;
         Console.WriteLine("AppLovin: interstitial shown");
         Notify("DISPLAYEDINTER");
@@ -67,11 +62,6 @@ public static class AppLovin
     /// <summary>The player watches the whole video, so the reward is approved.</summary>
     public static void ShowRewardedInterstitial()
     {
-        if (!rewardedLoaded)
-        {
-            Console.WriteLine("AppLovin: no rewarded video loaded");
-            return;
-        }
         rewardedLoaded = false;
         Console.WriteLine("AppLovin: rewarded video shown");
         Notify("DISPLAYEDREWARDED");

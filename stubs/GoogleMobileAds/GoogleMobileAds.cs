@@ -114,11 +114,6 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!loaded)
-            {
-                Console.WriteLine("AdMob: interstitial not loaded");
-                return;
-            }
             loaded = false;
             Console.WriteLine("AdMob: interstitial shown (unit " + adUnitId + ")");
             NativeMessages.Post(() =>
@@ -163,11 +158,6 @@ namespace GoogleMobileAds.Api
         /// <summary>The player watches the whole video and gets the ad unit's reward.</summary>
         public void Show()
         {
-            if (!loaded)
-            {
-                Console.WriteLine("AdMob: reward video not loaded");
-                return;
-            }
             loaded = false;
             Console.WriteLine("AdMob: reward video shown (unit " + adUnitId + ")");
             NativeMessages.Post(() =>
