@@ -129,7 +129,7 @@ namespace UnityEngine
         /// <summary>What Unity saves of a script: public fields that are not [NonSerialized], and [SerializeField] ones.</summary>
         private static bool Saved(FieldInfo field)
         {
-            return field.IsPublic ? !field.IsNotSerialized : field.IsDefined(typeof(SerializeField), false);
+            return field.IsPublic ? !field.IsDefined(typeof(NonSerializedAttribute), false) : field.IsDefined(typeof(SerializeField), false);
         }
 
         private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> made)
