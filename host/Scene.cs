@@ -31,13 +31,13 @@ static partial class Scene
         BuildStore(characters);
 
         HouseAd houseAd = Make("HouseAd").AddComponent<HouseAd>();
-        Set(houseAd, "buildId", "jetfly");
+        Set(houseAd, "buildId", "game");
         Set(houseAd, "delay", 5f);
         Set(houseAd, "debug", true);
 
         PushNotificationHandler push = Make("PushNotificationHandler").AddComponent<PushNotificationHandler>();
-        Set(push, "oneSignalId_Android", "jetfly-onesignal-app");
-        Set(push, "googleAppId", "jetfly-google-project");
+        Set(push, "oneSignalId_Android", "game-onesignal-app");
+        Set(push, "googleAppId", "game-google-project");
         Set(push, "averageScoreThreshold", 20);
         Set(push, "expertScoreThreshold", 50);
 
@@ -120,7 +120,7 @@ static partial class Scene
         GameObject go = Make("Facebook");
         FBActionHandler fb = go.AddComponent<FBActionHandler>();
         go.AddComponent<FBEventReceiver>();
-        Set(fb, "fbAppId", "jetfly-facebook-app");
+        Set(fb, "fbAppId", "game-facebook-app");
         fb.profileBar = BlankSprite("ProfileBar");
         fb.userProfileBar = BlankSprite("UserProfileBar");
 

@@ -1,6 +1,7 @@
 // Start program: builds in code the UI objects a Unity scene would hold (blank art): the tutorial,
 // stats, shop and fortune-wheel views, the modal dialog and the push and featured-ad popups.
 using System;
+using com.ralvetro.services.PushNotificationService;
 using MelvoVel.Foundation;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Soomla.Store;
 
 /// <summary>
@@ -28,11 +27,6 @@ public class SoomlaAssets : IStoreAssets
     public static VirtualCurrencyPack RUBIES_1000 = new VirtualCurrencyPack("1000 Rubies", "A pack of 1000 rubies",
         "com.ralvetro.jetfly.1000rubies2", 1000, CURRENCY_ITEM_ID, new PurchaseWithMarket("com.ralvetro.jetfly.1000rubies2", 1.99));
 
-    public int GetVersion()
-    {
-        return 1;
-    }
-
     public VirtualCurrency[] GetCurrencies()
     {
         return new VirtualCurrency[] { RUBY };
@@ -46,10 +40,5 @@ public class SoomlaAssets : IStoreAssets
     public VirtualCurrencyPack[] GetCurrencyPacks()
     {
         return new VirtualCurrencyPack[] { RUBIES_1000 };
-    }
-
-    public VirtualCategory[] GetCategories()
-    {
-        return new VirtualCategory[] { new VirtualCategory("Characters", new List<string> { "char1", "char2", "char3" }) };
     }
 }

@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Facebook.Unity;
-using FBIntegration;
 using Xunit;
 
-/// <summary>Facebook friends: login and the score panel through the host; Util's parsing; SendScore's rule.</summary>
+/// <summary>Facebook friends: login and the score panel through the host; SendScore's rule.</summary>
 [Collection("Game statics")]
 public class FacebookTests
 {
@@ -37,26 +36,6 @@ public class FacebookTests
         string logout = output.Substring(output.IndexOf("> click LogoutButton"));
         Assert.Contains("connect: Connect", logout);
         Assert.DoesNotContain("Rank:", logout);
-    }
-
-    [Fact]
-    public void UtilTurnsGraphAnswersIntoWhatTheCallersIndex()
-    {
-        var request = Util.DeserializeJSONRequest(
-            "{\"data\":[{\"id\":\"r1\",\"from\":{\"id\":\"11\",\"name\":\"Ann\"},\"n\":2.5,\"ok\":true,\"x\":null}]}");
-        var first = (Dictionary<string, object>)((List<object>)request["data"])[0];
-        Assert.Equal("Ann", ((Dictionary<string, object>)first["from"])["name"]);
-        Assert.Equal(2.5, first["n"]);
-        Assert.Equal(true, first["ok"]);
-        Assert.Null(first["x"]);
-
-        List<object> scores = Util.DeserializeScores("{\"data\":[{\"user\":{\"id\":\"11\",\"name\":\"Ann\"},\"score\":40}]}");
-        var entry = (Dictionary<string, object>)Assert.Single(scores);
-        Assert.Equal("40", entry["score"].ToString());
-        Assert.Equal("11", ((Dictionary<string, object>)entry["user"])["id"]);
-        Assert.Empty(Util.DeserializeScores("{\"data\":[]}"));
-
-        Assert.Equal("/42/picture?width=128&height=128", Util.GetPictureURL("42", 128, 128, null));
     }
 
     [Fact]

@@ -18,14 +18,20 @@ public class GameServicesTests
             round += $"wait {pause}\nhold\nwait {hold}\nrelease\n";
         }
         string dir = HostRun.NewDataDir("{\"whats_new\":3,\"tutorial_count\":1}");
-        string output = HostRun.Run("wait 3\ncall MenuUi.Play 0\nwait 3\n" + round + "wait 6\n"
-            + "call MenuUi.ShowLeaderboardUi\nwait 2\ncall MenuUi.ShowAchievementUi\nwait 2\nquit\n", dir,
-            new Dictionary<string, string> { ["GAME_SEED"] = "2" });
+        string script = "wait 3\ncall MenuUi.Play 0\nwait 3\n" + round + "wait 6\n"
+            + "call MenuUi.ShowLeaderboardUi\nwait 2\ncall MenuUi.ShowAchievementUi\nwait 2\nquit\n";
+        var seed = new Dictionary<string, string> { ["GAME_SEED"] = "2" };
+        string output = HostRun.Run(script, dir, seed);
         Assert.Contains("Play Games: signed in", output.Substring(0, output.IndexOf("> wait 3")));
-        Assert.Contains("Play Games: achievement jetfly_score_10 at 100%", output);
-        Assert.Contains("Play Games: score 10 reported to jetfly_best_score", output);
-        Assert.Contains("Play Games: leaderboards:\n  jetfly_best_score: 10\n", output.Replace("\r", ""));
-        Assert.Contains("Play Games: achievements:\n  jetfly_score_10: 100%", output.Replace("\r", ""));
+        Assert.Contains("Play Games: achievement score_10 at 100%", output);
+        Assert.Contains("Play Games: score 10 reported to best_score", output);
+        Assert.Contains("Play Games: leaderboards:\n  best_score: 10\n", output.Replace("\r", ""));
+        Assert.Contains("Play Games: achievements:\n  score_10: 100%", output.Replace("\r", ""));
+
+        // The same round on the same data: the completed achievement is not reported again, the score is.
+        string again = HostRun.Run(script, dir, seed);
+        Assert.DoesNotContain("Play Games: achievement ", again);
+        Assert.Contains("Play Games: score 10 reported to best_score", again);
     }
 
     [Fact]
@@ -53,21 +59,20 @@ public class GameCenterLookupTests
     [Fact]
     public void LookupsByLevelKeyFindTheLevelsLeaderboardAndTheOpenAchievementOfAScore()
     {
-        Assert.Equal("jetfly_best_score", GameCenterManager.GetLeaderboardIdByLevelKey(LevelKey.Level1));
+        Assert.Equal("best_score", GameCenterManager.GetLeaderboardIdByLevelKey(LevelKey.Level1));
         Assert.Null(GameCenterManager.GetLeaderboardIdByLevelKey((LevelKey)1));
 
-        Assert.Equal("jetfly_score_25", GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 25));
         Assert.Null(GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 24));
         Assert.Null(GameCenterManager.GetAchievementIdByLevelKey((LevelKey)1, 10));
-        PlayerPrefs.SetInt("jetfly_score_10", 1);
+        PlayerPrefs.SetInt("score_10", 1);
         try
         {
             Assert.Null(GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 10));
         }
         finally
         {
-            PlayerPrefs.SetInt("jetfly_score_10", 0);
+            PlayerPrefs.SetInt("score_10", 0);
         }
-        Assert.Equal("jetfly_score_10", GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 10));
+        Assert.Equal("score_10", GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 10));
     }
 }

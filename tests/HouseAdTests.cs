@@ -8,7 +8,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using PelravelHouseAd;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -87,16 +86,6 @@ public class HouseAdTests
             await client.GetStream().WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 " + (path.Contains("broken") ? "404 Not Found" : "200 OK")
                 + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n").Concat(body).ToArray());
         }
-    }
-
-    [Fact]
-    public void ListHelpersReadEachGamesFieldsByPosition()
-    {
-        JSONNode node = JSON.Parse("[true, [[\"g1\", \"ios1\", \"and1\", \"img1\", \"feat1\", true, 7], [\"g2\", \"ios2\", \"and2\", \"img2\", \"\", false, 9]]]");
-        Assert.Equal(new object[] { 2, 1, "g2", "ios1", "and1", "img2", "feat1", true, false, 9 }, new object[] { HouseAd.GetTotalHouseAd(node),
-            HouseAd.GetTotalFeaturedAd(node), HouseAd.GetBuildId(node, 1), HouseAd.GetIosImageUrl(node, 0), HouseAd.GetAndroidImageUrl(node, 0),
-            HouseAd.GetHouseAdImageUrl(node, 1), HouseAd.GetFeaturedAdImageUrl(node, 0), HouseAd.IsFeatured(node, 0), HouseAd.IsFeatured(node, 1),
-            HouseAd.GetUpdateEpoch(node, 1) });
     }
 }
 

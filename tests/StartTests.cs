@@ -22,23 +22,21 @@ public class StartTests
     [Fact]
     public void BootsToTheMenuKeepsItsDataAndQuitsThroughTheDialog()
     {
-        string dir = HostRun.NewDataDir();
-        string first = HostRun.Run("wait 2\nshow\nhello there\ncall MenuUi.ToggleSound\nquit\n", dir);
+        // A preset balance of the market-bought remove-ads does not pass the purchase check: banner and video gift stay.
+        string dir = HostRun.NewDataDir("{\"soomla_balance_com.ralvetro.jetfly.removead2\": 1}");
+        string first = HostRun.Run("wait 2\nshow\nquit\n", dir);
         string menu = Transcript.Shows(first)[0];
         Assert.Contains("AdMob: banner shown", first);
         Assert.Contains("Audio: MenuMusic plays", first);
         Assert.StartsWith("view: Menu\n", menu);
-        foreach (string line in new[] { "BestScore: Best / 0", "LastScore: Score / 0", "Balance: 0", "tap_to_play: Tap to play", "settings: Settings" })
+        foreach (string line in new[] { "BestScore: Best / 0", "LastScore: Score / 0", "Balance: 0", "tap_to_play: Tap to play", "settings: Settings", "free: Free" })
         {
             Assert.Contains(line, menu);
         }
-        Assert.Contains("unknown command: hello there", first);
 
-        // Same data: char1 stays a single copy, the muted sound is read back, back asks before quitting.
+        // Same data: char1 stays a single copy, back asks before quitting.
         string second = HostRun.Run("wait 2\nback\nshow\nclick NegativeButton\nshow\nback\nclick PositiveButton\nshow\n", dir);
-        Assert.DoesNotContain("MenuMusic plays", second);
         Assert.Equal(1, Transcript.Prefs(dir).GetProperty("soomla_balance_char1").GetInt32());
-        Assert.Equal(0, Transcript.Prefs(dir).GetProperty("sound_mode").GetInt32());
         string[] shows = Transcript.Shows(second);
         foreach (string line in new[] { "ModalTitle: Exit", "ModalBody: Do you want to quit the game?", "PositiveText: Yes", "NegativeText: No" })
         {

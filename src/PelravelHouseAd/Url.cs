@@ -1,11 +1,11 @@
 namespace PelravelHouseAd
 {
-    /// <summary>
-    /// Store links of an advertised game.
-    /// </summary>
-    public struct Url
-    {
-        public string android;
-        public string ios;
-    }
+	/// <summary>
+	/// Store links of an advertised game.
+	/// </summary>
+	public struct Url
+	{
+		public string android;
+		public string ios;
+	}
 }

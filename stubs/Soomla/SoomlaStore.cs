@@ -1,9 +1,10 @@
 // Stand-in for the Soomla Store SDK (store, inventory, events), not the SDK: the balances of the
 // game's virtual items are really kept, persisted in PlayerPrefs under "soomla_balance_<itemId>";
 // goods are bought with virtual currency by their price. Billing is not here: a market purchase
-// answers unpaid (cancelled) and a restore finds nothing. Initialize raises its event at once (its
-// caller reads the store ready on return); the other events come back from the native store in the
-// next frame, as on a device.
+// answers unpaid (cancelled), a restore finds nothing, and a market item's balance is kept in memory
+// only, never read from saved prefs, so only a caller's own GiveItem sets it. Initialize raises its
+// event at once (its caller reads the store ready on return); the other events come back from the
+// native store in the next frame, as on a device.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,6 +53,13 @@ namespace Soomla.Store
             return item;
         }
 
+        /// <summary>Whether the item is sold for real money through the market (billing).</summary>
+        internal static bool IsMarketItem(string itemId)
+        {
+            VirtualItem item;
+            return items.TryGetValue(itemId, out item) && (item as PurchasableVirtualItem)?.PurchaseType is PurchaseWithMarket;
+        }
+
         public static bool TransactionsAlreadyRestored()
         {
             return PlayerPrefs.GetInt(RESTORED_KEY) == 1;
@@ -87,8 +95,15 @@ namespace Soomla.Store
 
     public static class StoreInventory
     {
+        private static readonly Dictionary<string, int> marketBalances = new Dictionary<string, int>();
+
         public static int GetItemBalance(string itemId)
         {
+            if (SoomlaStore.IsMarketItem(itemId))
+            {
+                marketBalances.TryGetValue(itemId, out int balance);
+                return balance;
+            }
             return PlayerPrefs.GetInt("soomla_balance_" + itemId);
         }
 
@@ -152,7 +167,14 @@ namespace Soomla.Store
             {
                 balance = Math.Min(balance, 1);
             }
-            PlayerPrefs.SetInt("soomla_balance_" + itemId, balance);
+            if (SoomlaStore.IsMarketItem(itemId))
+            {
+                marketBalances[itemId] = balance;
+            }
+            else
+            {
+                PlayerPrefs.SetInt("soomla_balance_" + itemId, balance);
+            }
             var currency = item as VirtualCurrency;
             if (currency != null)
             {

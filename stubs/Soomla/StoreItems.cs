@@ -1,20 +1,15 @@
 // Stand-in for the Soomla Store SDK's item model (the store assets a game declares), not the SDK:
 // plain data classes with the constructors a game's IStoreAssets uses, and the SDK's exceptions.
 using System;
-using System.Collections.Generic;
 
 namespace Soomla
 {
     public class SoomlaEntity<T>
     {
-        public string Name { get; private set; }
-        public string Description { get; private set; }
         public string ID { get; private set; }
 
         protected SoomlaEntity(string name, string description, string id)
         {
-            Name = name;
-            Description = description;
             ID = id;
         }
     }
@@ -25,11 +20,9 @@ namespace Soomla.Store
     /// <summary>What the game gives the store at SoomlaStore.Initialize.</summary>
     public interface IStoreAssets
     {
-        int GetVersion();
         VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
         VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 
     public abstract class VirtualItem : SoomlaEntity<VirtualItem>
@@ -77,18 +70,6 @@ namespace Soomla.Store
         {
             CurrencyAmount = currencyAmount;
             CurrencyItemID = currencyItemId;
-        }
-    }
-
-    public class VirtualCategory
-    {
-        public string Name { get; private set; }
-        public List<string> GoodItemIds { get; private set; }
-
-        public VirtualCategory(string name, List<string> goodItemIds)
-        {
-            Name = name;
-            GoodItemIds = goodItemIds;
         }
     }
 

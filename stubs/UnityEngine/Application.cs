@@ -3,7 +3,6 @@
 // log lines on standard output, and PlayerPrefs kept in persistentDataPath/playerprefs.json.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -129,9 +128,7 @@ namespace UnityEngine
                             foreach (JsonProperty entry in document.RootElement.EnumerateObject())
                             {
                                 JsonElement value = entry.Value;
-                                values[entry.Name] = value.ValueKind == JsonValueKind.String ? value.GetString()
-                                    : value.GetRawText().IndexOfAny(new[] { '.', 'e', 'E' }) >= 0 ? (object)value.GetSingle()
-                                    : value.GetInt32();
+                                values[entry.Name] = value.ValueKind == JsonValueKind.String ? value.GetString() : (object)value.GetInt32();
                             }
                         }
                     }
@@ -177,7 +174,7 @@ namespace UnityEngine
             Write();
         }
 
-        /// <summary>One flat JSON object: ints as integers, floats with a fraction, strings.</summary>
+        /// <summary>One flat JSON object: ints as integers, strings as strings.</summary>
         private static void Write()
         {
             using (FileStream stream = File.Create(FilePath))
@@ -191,10 +188,6 @@ namespace UnityEngine
                     {
                         case int number:
                             writer.WriteNumberValue(number);
-                            break;
-                        case float number:
-                            string text = number.ToString("R", CultureInfo.InvariantCulture);
-                            writer.WriteRawValue(text.IndexOfAny(new[] { '.', 'E' }) >= 0 ? text : text + ".0");
                             break;
                         default:
                             writer.WriteStringValue((string)entry.Value);

@@ -11,7 +11,7 @@ namespace MelvoVel.Foundation
     /// </summary>
     public static class AppConfig
     {
-        private const string STORE_LINK = "https://play.google.com/store/apps/details?id=com.ralvetro.jetfly";
+        private const string STORE_LINK = "https://store.example/game";
 
         private static UiConfig uiConfig;
         private static SoundConfig soundConfig;
@@ -24,10 +24,14 @@ namespace MelvoVel.Foundation
 
         public static UiConfig GetUiConfig()
         {
-            return uiConfig ??= new UiConfig
+            if (uiConfig == null)
             {
-                defaultView = new UiSceneView { scene = UiSceneName.Gameplay, view = UiViewName.Menu }
-            };
+                uiConfig = new UiConfig
+                {
+                    defaultView = new UiSceneView { scene = UiSceneName.Gameplay, view = UiViewName.Menu }
+                };
+            }
+            return uiConfig;
         }
 
         /// <summary>
@@ -48,37 +52,49 @@ namespace MelvoVel.Foundation
 
         public static LocaleConfig GetLocaleConfig()
         {
-            return localeConfig ??= new LocaleConfig
+            if (localeConfig == null)
             {
-                placeholder = "{0}",
-                defaultLocale = Language.English,
-                detectSystemLocale = false,
-                debug = false
-            };
+                localeConfig = new LocaleConfig
+                {
+                    placeholder = "{0}",
+                    defaultLocale = Language.English,
+                    detectSystemLocale = false,
+                    debug = false
+                };
+            }
+            return localeConfig;
         }
 
         public static GameCenterConfig GetGameCenterConfig()
         {
-            return gameCenterConfig ??= new GameCenterConfig { autoAuth = AutoAuth.OnBoot };
+            if (gameCenterConfig == null)
+            {
+                gameCenterConfig = new GameCenterConfig { autoAuth = AutoAuth.OnBoot };
+            }
+            return gameCenterConfig;
         }
 
         public static SchemeConfig GetAdSchemeConfig()
         {
-            return schemeConfig ??= new SchemeConfig
+            if (schemeConfig == null)
             {
-                debugMode = false,
-                useCoinRevival = true,
-                wowThreshold = 50,
-                rateThreshold = 30,
-                noInterruptThreshold = 70,
-                interstitialGamplayThreshold = 3,
-                interstitialGamplayElapsedThreshold = 30,
-                interstitialMaxGamplayElapsedThreshold = 60,
-                periodicReviveMinScore = 10,
-                expertReviveMinScore = 30,
-                expertBestScorePercent = 80,
-                minBalance = 25
-            };
+                schemeConfig = new SchemeConfig
+                {
+                    debugMode = false,
+                    useCoinRevival = true,
+                    wowThreshold = 50,
+                    rateThreshold = 30,
+                    noInterruptThreshold = 70,
+                    interstitialGamplayThreshold = 3,
+                    interstitialGamplayElapsedThreshold = 30,
+                    interstitialMaxGamplayElapsedThreshold = 60,
+                    periodicReviveMinScore = 10,
+                    expertReviveMinScore = 30,
+                    expertBestScorePercent = 80,
+                    minBalance = 25
+                };
+            }
+            return schemeConfig;
         }
 
         /// <summary>
@@ -107,7 +123,7 @@ namespace MelvoVel.Foundation
                     STORE_LINK,
                     "https://www.facebook.com/cyravan.example",
                     STORE_LINK,
-                    "https://games.example/jetfly/share.png"
+                    "https://games.example/game/share.png"
                 };
                 links = new List<Links>();
                 for (int i = 0; i < androidLinks.Length; i++)
@@ -128,10 +144,10 @@ namespace MelvoVel.Foundation
             {
                 GameCenterInfo info = new GameCenterInfo();
                 info.SetLevelKey(LevelKey.Level1);
-                info.GetLeaderboard().GetID().SetAndroidId("jetfly_best_score");
-                info.SetAchievement(NewAchievement(10, "jetfly_score_10"));
-                info.SetAchievement(NewAchievement(25, "jetfly_score_25"));
-                info.SetAchievement(NewAchievement(50, "jetfly_score_50"));
+                info.GetLeaderboard().GetID().SetAndroidId("best_score");
+                info.SetAchievement(NewAchievement(10, "score_10"));
+                info.SetAchievement(NewAchievement(25, "score_25"));
+                info.SetAchievement(NewAchievement(50, "score_50"));
                 gameCenterInfo = new List<GameCenterInfo> { info };
             }
             return gameCenterInfo;

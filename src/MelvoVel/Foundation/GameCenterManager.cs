@@ -186,6 +186,10 @@ namespace MelvoVel.Foundation
                     ReportProgress(
                         achievementId                     
                         , (bool success) => {
+                            if (success)
+                            {
+                                CompleteAchievement(achievementId);
+                            }
                             if (callback != null)
                             {
                                 callback(success); 

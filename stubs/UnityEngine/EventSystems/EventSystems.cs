@@ -8,12 +8,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public EventSystem eventSystem;
-
-        public PointerEventData(EventSystem eventSystem = null)
-        {
-            this.eventSystem = eventSystem;
-        }
     }
 
     public interface IPointerClickHandler
