@@ -23,7 +23,7 @@ static partial class Scene
         go.AddComponent<Camera>().orthographicSize = 5;
         SmoothFollow follow = go.AddComponent<SmoothFollow>();
         // The camera closes about 3% of the distance to the character each frame.
-        Set(follow, "dampTime", 2f);
+        Set(follow, "dampTime", 0.5f);
         follow.particles = new[] { Make("SnowParticles", go.transform).AddComponent<ParticleSystem>() };
 
         // The kill zone rides with the camera: below the view (a falling character, falling

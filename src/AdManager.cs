@@ -98,8 +98,7 @@ public class AdManager : MonoBehaviour
         // The removed flag is updated on every call, even when initialisation is skipped.
         _isAdRemoved = adRemoved;
 
-        // Calls alternate. The first call initialises, the second only clears the flag, and a
-        // third initialises the networks again.
+        // Only the first call initialises the networks.
         if (!_isInitialized)
         {
             _isInitialized = true;
@@ -111,8 +110,6 @@ public class AdManager : MonoBehaviour
             if (!adRemoved) 
                 Show(AdType.Banner);
         }
-        else
-            _isInitialized = false;
     }
 
     /// <summary>

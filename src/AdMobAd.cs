@@ -83,8 +83,8 @@ public class AdMobAd : AdNetwork, IBannerAd, IInterstitialAd, IRewardVideoAd
                 return true;
             else
             {
-                // A miss replaces the interstitial with a new instance. Events registered on the
-                // old instance are not moved to the new one.
+                // A miss replaces the interstitial with a new instance, which gets the registered
+                // handlers too.
                 FetchInterstitial();
                 DebugLog.Print("AdMob interstitial not available");
                 return false;
@@ -132,10 +132,19 @@ public class AdMobAd : AdNetwork, IBannerAd, IInterstitialAd, IRewardVideoAd
     {
         if (enable)
         {
-            // Each fetch creates a new InterstitialAd object rather than reloading the old one.
+            // Each fetch creates a new InterstitialAd object rather than reloading the old one. Once
+            // events are registered, the new one gets the same handlers; the old one keeps its own,
+            // so an ad of it still on screen reports its close.
             interstitial = new InterstitialAd(interstitialAdId.GetPlatformBasedId());
             interstitial.LoadAd(new AdRequest.Builder().Build());
             DebugLog.Print("AdMob interstitial requesting..");
+            if (isRegisteredEvents)
+            {
+                interstitial.OnAdClosed += OnInterstitialAdClosed;
+                interstitial.OnAdFailedToLoad += OnInterstitialAdFailedToLoad;
+                interstitial.OnAdOpening += OnInterstitialAdOpening;
+                interstitial.OnAdLeavingApplication += OnInterstitialAdLeavingApplication;
+            }
         }
     }
 
@@ -413,12 +422,12 @@ public class AdMobAd : AdNetwork, IBannerAd, IInterstitialAd, IRewardVideoAd
     /// </summary>
     public override void DeregisterEvents()
     {
-        // The leaving-application handlers are not detached here.
         if (interstitial != null)
         {
             interstitial.OnAdClosed -= OnInterstitialAdClosed;
             interstitial.OnAdFailedToLoad -= OnInterstitialAdFailedToLoad;
             interstitial.OnAdOpening -= OnInterstitialAdOpening;
+            interstitial.OnAdLeavingApplication -= OnInterstitialAdLeavingApplication;
         }
 
         if (rewardBasedVideoAd != null)
@@ -428,6 +437,7 @@ public class AdMobAd : AdNetwork, IBannerAd, IInterstitialAd, IRewardVideoAd
             rewardBasedVideoAd.OnAdFailedToLoad -= OnRewardAdFailedToLoad;
             rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
             rewardBasedVideoAd.OnAdLoaded -= OnAdLoaded;
+            rewardBasedVideoAd.OnAdLeavingApplication -= OnRewardAdLeavingApplication;
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using com.ralvetro.services;
 using MelvoVel.Foundation;
 using PelravelHouseAd;
@@ -42,11 +43,6 @@ public class AppController : MonoBehaviour
 
     #region Private Fields
     
-    /// <summary>
-    /// Holds only one pending action. A second WaitAction call before the delay ends replaces the
-    /// first action, so only the newer one runs (twice if both delays end).
-    /// </summary>
-    private static Action waitAction;
     private static AppController self;
     private bool isInit;
 
@@ -280,16 +276,17 @@ public class AppController : MonoBehaviour
 
     public static void WaitAction(Action action, float delay)
     {
-        waitAction = action;
-        // Throws if no AppController has been through Awake, because self is still null.
-        self.Invoke("_WaitAction", delay);
+        // Each call waits on its own, so a second call before the first delay ends keeps both
+        // actions. Throws if no AppController has been through Awake, because self is still null.
+        self.StartCoroutine(self._WaitAction(action, delay));
     }
 
-    private void _WaitAction()
+    private IEnumerator _WaitAction(Action action, float delay)
     {
-        if (waitAction != null)
+        yield return new WaitForSeconds(delay);
+        if (action != null)
         {
-            waitAction();
+            action();
         }
     }
 

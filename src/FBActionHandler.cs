@@ -485,7 +485,7 @@ public class FBActionHandler : MonoBehaviour
                        {                            
                     if (pictureResult.Error == null)
                     {                        
-                        spriteList.Add(myID, Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0, 0)));
+                        spriteList[myID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0, 0));
                         if (UserAvatar)                       
                             UserAvatar.sprite = spriteList[myID];                        
                     }
@@ -583,7 +583,7 @@ public class FBActionHandler : MonoBehaviour
                       {     
                     if (pictureResult.Error == null)
                     {                       
-                        spriteList.Add(myID, Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0, 0)));
+                        spriteList[myID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0, 0));
                         if (UserAvatar)                        
                             UserAvatar.sprite = spriteList[myID];                      
                     }

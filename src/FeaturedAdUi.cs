@@ -90,6 +90,7 @@ public class FeaturedAdUi:MonoBehaviour {
 		{
 			counter 		= fadeDelay;
 			enabled 		= true;
+			show 			= false;
 			close 			= true;
 			enable 			= true;
 			enableImageClick = false;

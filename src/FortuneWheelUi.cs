@@ -101,6 +101,11 @@ public class FortuneWheelUi : UiView {
     {
         base.OnUiViewClosing();
         CancelInvoke();
+        // The cancelled hide step is done at once, so the spin button and the message are back in
+        // place when the view opens again.
+        spinButtonRect.anchoredPosition = new Vector2(0, 0);
+        notSufficientRect.anchoredPosition = new Vector2(1200, 0);
+        isBusy = false;
     }
 
     public override void OnBackButtonPressed()
@@ -181,7 +186,8 @@ public class FortuneWheelUi : UiView {
             notSufficientRect.anchoredPosition = Vector2.Lerp(new Vector2(1200, 0), new Vector2(0, 0), value);
         }, () =>
         {
-            // The message stays on screen for 2 seconds; closing the view cancels this Invoke.
+            // The message stays on screen for 2 seconds; closing the view cancels this Invoke and
+            // hides it at once.
             Invoke("HideNotEnoughMsg", 2);
         });
     }
@@ -315,8 +321,9 @@ public class FortuneWheelUi : UiView {
         }, () =>
         {
             youWinComponent.SetActive(false);
-            // On the first spin nameOfWonValue is still null when this runs.
-            youWinComponent.transform.FindChild(nameOfWonValue).transform.gameObject.SetActive(false);
+            // On the first spin nameOfWonValue is still null when this runs: no slice was shown.
+            if (nameOfWonValue != null)
+                youWinComponent.transform.FindChild(nameOfWonValue).transform.gameObject.SetActive(false);
         });
     }
 

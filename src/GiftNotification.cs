@@ -12,8 +12,8 @@ public class GiftNotification : MonoBehaviour {
 	public static GiftNotification Instance;
 
 	/// <summary>
-	/// count never decreases, so each popup waits 3 s longer than the one before. The third waits 9
-	/// s.
+	/// The number of popups waiting, so each waits 3 s longer than the one before it. The third of
+	/// three at once waits 9 s.
 	/// </summary>
 	int count = 0;
 
@@ -49,6 +49,7 @@ public class GiftNotification : MonoBehaviour {
 	IEnumerator EnableGiftPopup(GameObject go)
 	{
 		yield return new WaitForSeconds(count * 3);
+		count --;
 		// The event fires even when the popup was destroyed before it could show.
 		FBActionHandler.FireFBEvent(FB_EVENTS.GIFT_RECEIVE_SUCCESS);
 

@@ -34,10 +34,14 @@ public class Id
     }
 
     /// <summary>
-    /// Returns androidId regardless of the platform running.
+    /// Returns the id of the platform running: iOSId on iOS, androidId otherwise.
     /// </summary>
     public string GetPlatformBasedId()
     {
+#if UNITY_IOS
+        return iOSId;
+#else
         return androidId;
+#endif
     }
 }

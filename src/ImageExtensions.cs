@@ -22,6 +22,8 @@ public static class ImageExtensions
 
         if (value <= 0)
             alpha = 0f;
+        else if (value < 1)
+            alpha = value;
         else if (value > 1 && value <= 255)
             alpha = value / 255;
         else if (value > 255 || value == 1)
@@ -42,9 +44,9 @@ public static class ImageExtensions
     /// <param name="callback">Callback method that will be called after the operation.</param>
     public static IEnumerator FillAmount(this Image image, Color start, Color end, int percent, float fillTime, System.Action callback = null)
     {
-        // For any percent in 1..100 this works out to 1, so the image always fills completely.
-        // Out-of-range percents give 0.
-        float fillAmount = percent > 0 && percent <= 100 ? 1.0f / percent * percent : 0f;
+        // A percent in 1..100 fills that share of the image, e.g. 50 gives 0.5. Out-of-range
+        // percents give 0.
+        float fillAmount = percent > 0 && percent <= 100 ? percent / 100f : 0f;
         float i = 0.0f;
 
         // The step is deltaTime / fillTime, so fillTime 0 makes i infinite and the loop ends after

@@ -66,6 +66,8 @@ public class Player : MonoBehaviour {
 		lastStandingPlatform = basePlatform;
 		rb.velocity = Vector2.zero;
 		rb.angularDrag = 200;
+		// A death by missing an edge frees the rotation; a new run freezes it again.
+		rb.constraints = RigidbodyConstraints2D.FreezeRotation;
 		collider.isTrigger = false;
 		transform.localRotation = Quaternion.identity;
 		// Fixed start position, assumed to sit on basePlatform, which is set as the last standing

@@ -92,9 +92,9 @@ public class RendererObject : MonoBehaviour {
 
 		Init ();
 		// Edge to edge: x is the relative object's centre plus both half-widths plus the gap. For
-		// example, half-widths 1 and 0.5 with a gap of 2 put x at +3.5. Without abs, y would rise
-		// by the difference in half-heights.
-		Vector3 targetPos = new Vector3 (relativeObject.transform.position.x + relativeObject.GetBounds ().extents.x + xOffset + bounds.extents.x, relativeObject.transform.position.y + Mathf.Abs (relativeObject.GetBounds ().extents.y - bounds.extents.y) + yOffset);
+		// example, half-widths 1 and 0.5 with a gap of 2 put x at +3.5. Y is lowered by the
+		// difference in half-heights, as in the overload below.
+		Vector3 targetPos = new Vector3 (relativeObject.transform.position.x + relativeObject.GetBounds ().extents.x + xOffset + bounds.extents.x, relativeObject.transform.position.y - Mathf.Abs (relativeObject.GetBounds ().extents.y - bounds.extents.y) + yOffset);
 		transform.position = targetPos;
 
 	}

@@ -47,7 +47,7 @@ public sealed class SchemeManager
     {
         if (_isInitialized)
             return true;
-        if (config.debugMode)
+        if (config != null && config.debugMode)
             Debug.Log("Ad Scheme Says : Initialized ad scheme first before using.");
         return false;
     }

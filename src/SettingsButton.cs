@@ -126,6 +126,7 @@ public class SettingsButton : MonoBehaviour
             buttonParent.anchoredPosition = Vector2.Lerp(middlePosition, endPosition, i);
             yield return null;
         }
+        buttonParent.anchoredPosition = endPosition;
 
         // Hidden only after the slide-out ends, so the motion stays visible.
         if (!isOn)

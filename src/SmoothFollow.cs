@@ -69,9 +69,9 @@ public class SmoothFollow : MonoBehaviour {
 			// Only x follows, 2 units ahead of the target, so the camera height never changes.
 			Vector3 targetPosition = new Vector3 (target.position.x + X_OFFSET, mainCam.transform.position.y, mainCam.transform.position.z);
 			Vector3 targetVelocity = new Vector3 (targetRigidBody.velocity.x, 0, 0);
-			// The lerp factor is deltaTime times 0.15, so it closes only a small share of the gap
-			// each frame and trails the player.
-			mainCam.transform.position = Vector3.Lerp (mainCam.transform.position, targetPosition, Time.deltaTime * dampTime);
+			// The lerp factor is deltaTime over dampTime, so the camera trails the player by about
+			// dampTime seconds.
+			mainCam.transform.position = Vector3.Lerp (mainCam.transform.position, targetPosition, Time.deltaTime / dampTime);
 
 		}
 
@@ -80,8 +80,10 @@ public class SmoothFollow : MonoBehaviour {
 	public void Follow(bool value, System.Action followScompleteAction = null){
 
 		// Static, so every instance and Parallaxer see the same state. The callback argument is
-		// ignored.
+		// ignored. A stop lets the next follow raise the move-start event again.
 		follow = value;
+		if (!value)
+			moveStart = false;
 
 	}
 

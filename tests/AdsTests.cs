@@ -34,7 +34,7 @@ public class AdsTests
     {
         // Two requests in one frame: the first network's ad is used up, so the second falls through.
         string output = HostRun.Run("wait 1\ncall MenuUi.ShowInterstitial\ncall MenuUi.ShowInterstitial\n"
-            + "call MenuUi.ShowRewardVideo\ncall MenuUi.ShowRewardVideo\nwait 0.5\n");
+            + "call MenuUi.ShowRewardVideo\ncall MenuUi.ShowRewardVideo\nwait 0.5\ncall MenuUi.ShowInterstitial\nwait 0.5\n");
         int admobInterstitial = output.IndexOf("AdMob: interstitial shown");
         int applovinInterstitial = output.IndexOf("AppLovin: interstitial shown");
         int applovinVideo = output.IndexOf("AppLovin: rewarded video shown");
@@ -44,6 +44,8 @@ public class AdsTests
         Assert.True(applovinInterstitial < applovinVideo && applovinVideo < admobVideo, output);
         // Both videos' rewards reach AdManager: AppLovin's by SendMessage, AdMob's by its events.
         Assert.Equal(3, output.Split("Analytics: Video_Ad_Finished").Length);
+        // The AdMob interstitial fetched again after the first reports its close too.
+        Assert.Equal(3, output.Split("AdManager : AdMob interstitial closing..").Length);
     }
 }
 

@@ -32,7 +32,8 @@ public class HouseAdTests
             + "wait 1\nclick FeaturedAdClose\nwait 1\nclick FeaturedAdImage\nquit\n", null, Proxy(((IPEndPoint)closed.LocalEndpoint).Port));
         Assert.Contains("HOUSE AD : JSON LOAD COMPLETE. SUCCESS - FALSE", output);
         Assert.Matches("OpenURL: https://play.google.com/store/apps/details\\?id=com.example.game[123]\n", output.Replace("\r", ""));
-        Assert.Equal(3, output.Split("no active clickable object FeaturedAdImage").Length);
+        // Closed by the tap on its link, and by the close button while it still fades in: both later taps miss.
+        Assert.Equal(5, output.Split("no active clickable object FeaturedAdImage").Length);
     }
 
     [Fact]
