@@ -106,6 +106,8 @@ public class FeaturedAdChoiceTests
             Assert.True(HouseAd.GetRandomFeaturedAd(ads, out shown));
             Assert.NotEqual(last, shown.updated);
         }
+        // Every ad shares the last shown epoch: one of them is still picked.
+        Assert.True(HouseAd.GetRandomFeaturedAd(new[] { shown, shown }, out shown));
         Assert.True(HouseAd.GetRandomFeaturedAd(new[] { shown }, out shown));
         Assert.False(HouseAd.GetRandomFeaturedAd(new HouseAdInfo[0], out shown));
         UnityEngine.Object.Destroy(go);

@@ -190,7 +190,7 @@ namespace PelravelHouseAd
 		}
 
 		public static bool IsPreloadedJsonLoaded {
-			get { return self.isRemoteJsonLoaded; }
+			get { return self.preloadedHouseAds != null; }
 		}
 
 		public static string RemoteJson {
@@ -364,8 +364,9 @@ namespace PelravelHouseAd
 						_allPerfectFeaturedAdInfo++;
 					}
 				}
-				// A featured image can load while its house ad is broken: that ad is left out, so no empty slot stays.
+				// A featured image can load while its house ad is broken: that ad is left out, so no empty slot stays and the count matches.
 				Array.Resize (ref allPerfectFeaturedAdInfo, _allPerfectFeaturedAdInfo);
+				totalPerfectFeaturedAd = _allPerfectFeaturedAdInfo;
 			} else {
 				isReadyHouseAd = false;
 			} // end of if else
@@ -460,11 +461,11 @@ namespace PelravelHouseAd
 				byte[] fileData = File.ReadAllBytes (path);
 
 				Texture2D texture = new Texture2D (1, 1);
-				texture.LoadImage (fileData);
+				bool loaded = texture.LoadImage (fileData);
 
 				texture.wrapMode = TextureWrapMode.Repeat;
 
-				if (texture == null) {
+				if (!loaded) {
 					if (type == HouseAdType.HouseAd) {
 						houseAds [adIndex].isBroken = true;
 					} else if (type == HouseAdType.FeaturedAd) {
@@ -478,7 +479,7 @@ namespace PelravelHouseAd
 						houseAds [adIndex].featured = false;
 					}
 
-					// Return false if texture is null.
+					// Return false if the image did not load.
 					return false;
 				} else {
 					if (type == HouseAdType.HouseAd) {
@@ -499,7 +500,7 @@ namespace PelravelHouseAd
 						houseAds [adIndex].featured = true;
 					}
 
-					// Retrun true if texture not null.
+					// Retrun true if the image loaded.
 					return true;
 				}
 			} else {
@@ -565,7 +566,7 @@ namespace PelravelHouseAd
 						}
 					}						
 
-					featuredAdInfo = GetRandomFeaturedAdInternal (self.randomFeaturedAds);
+					featuredAdInfo = self.randomFeaturedAds.Count > 0 ? GetRandomFeaturedAdInternal (self.randomFeaturedAds) : GetRandomFeaturedAdInternal (featuredAds);
 				} else {					
 					featuredAdInfo = GetRandomFeaturedAdInternal (featuredAds);
 				}
@@ -820,7 +821,11 @@ namespace PelravelHouseAd
 		public int updated;
 
 		public string GetPlatformBasedUrl() {
+#if UNITY_IOS
+			return url.ios;
+#else
 			return url.android;
+#endif
 		}
 	} // End of structure for featured ad
 } // End of namespace PelravelHouseAd
