@@ -44,8 +44,12 @@ public class ExtrasTests
 
         // The saved JSON, read back from the PlayerPrefs file as the next start would.
         string prefs = File.ReadAllText(Path.Combine(Application.persistentDataPath, "playerprefs.json"));
-        Assert.Equal("{\"oldBestScore\":0,\"bestScore\":5,\"lastScore\":5,\"totalScore\":8,\"totalPlayed\":2,\"totalTimespent\":3665}",
+        Assert.Equal("{\"oldBestScore\":3,\"bestScore\":5,\"lastScore\":5,\"totalScore\":8,\"totalPlayed\":2,\"totalTimespent\":3665}",
             JsonDocument.Parse(prefs).RootElement.GetProperty(key + "_score_data").GetString());
+
+        // Another key holds its own scores.
+        ScoreManager2.SetKey(key + "b");
+        Assert.Equal(0, ScoreManager2.GetBestScore());
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
@@ -74,5 +75,40 @@ public class GameCenterLookupTests
             PlayerPrefs.SetInt("score_10", 0);
         }
         Assert.Equal("score_10", GameCenterManager.GetAchievementIdByLevelKey(LevelKey.Level1, 10));
+
+        // An entry is found by its key, whatever the number of entries.
+        AppConfig.GetGameCenterInfo()[0].SetLevelKey((LevelKey)1);
+        try
+        {
+            Assert.Equal("best_score", GameCenterManager.GetLeaderboardIdByLevelKey((LevelKey)1));
+        }
+        finally
+        {
+            AppConfig.GetGameCenterInfo()[0].SetLevelKey(LevelKey.Level1);
+        }
+    }
+
+    [Fact]
+    public void SignInAndTheUisWhileSignedInAnswerAndEndBusy()
+    {
+        GooglePlayGames.PlayGamesPlatform.Activate();
+        bool busy = false, answer = false;
+        Action<bool> onBusy = b => busy = b;
+        GameCenterManager.OnBusy += onBusy;
+        try
+        {
+            GameCenterManager.Authenticate();
+            GameCenterManager.Authenticate(success => answer = success);
+            Assert.Equal((true, false), (answer, busy));
+            GameCenterManager.ShowLeaderboardUi();
+            Assert.False(busy);
+            GameCenterManager.ShowAchievementsUi();
+            Assert.False(busy);
+        }
+        finally
+        {
+            GameCenterManager.OnBusy -= onBusy;
+            GameCenterManager.Signout();
+        }
     }
 }

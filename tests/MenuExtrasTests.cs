@@ -157,6 +157,13 @@ public class MenuExtrasRuleTests
         Assert.Equal("I just managed a score of {0}!", LocaleManager.Translate("just_managed_a_score"));
         Assert.Equal("no_such_key", LocaleManager.Translate("no_such_key", "42"));
 
+        // A word file with Windows line endings.
+        string crlf = Path.Combine(AppContext.BaseDirectory, "Resources", "Csv", "98.csv");
+        File.WriteAllText(crlf, "ok,OK\r\nbest_score,Best score\r\n");
+        LocaleManager.Change((Language)98);
+        File.Delete(crlf);
+        Assert.Equal("OK", LocaleManager.Translate("ok"));
+
         // A language without a file leaves the words as they are.
         LocaleManager.Change((Language)99);
         Assert.Equal("Best score", LocaleManager.Translate("best_score"));

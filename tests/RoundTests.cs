@@ -57,7 +57,7 @@ public class RoundRuleTests
     [Fact]
     public void ScoreRecordIsBeatenOnlyAboveTheBestFlushEndsTheRoundAndSaveWritesOnlyChanges()
     {
-        // Loaded once per process; the key decides where SaveScores writes.
+        // The key's saved scores are loaded; SaveScores writes under the same key.
         ScoreManager.SetKey("round_tests");
         ScoreManager.Flush();
         int best = ScoreManager.GetBestScore();
@@ -73,6 +73,8 @@ public class RoundRuleTests
 
             ScoreManager.Flush();
             Assert.Equal((0, best + 5, 0), (ScoreManager.GetCurrentScore(), ScoreManager.GetLastScore(), ScoreManager.bestScoreProgress));
+            ScoreManager.SaveScores();
+            Assert.Equal(best + 5, ScoreManager.LoadScore("round_tests").lastScore);
 
             // Next round: below the best the progress is a cut-off percent, equal is no record, above is one again.
             ScoreManager.AddScore(best + 4);
@@ -116,9 +118,15 @@ public class RoundRuleTests
             GameManager.End();
             Assert.Equal((false, true, true), (GameManager.isPlay, GameManager.isEnd, GameManager.didEnd));
             Assert.Equal(new[] { GameState.Play, GameState.Pause, GameState.Resume, GameState.Stop, GameState.End }, seen);
+
+            // A revived game stops and ends again.
+            GameManager.Revive(SchemeType.None, false);
+            GameManager.End();
+            Assert.Equal(new[] { GameState.Stop, GameState.End }, seen.Skip(5));
         }
         finally
         {
+            GameManager.UsePendingRevive();
             GameManager.OnGameStateChange -= onChange;
         }
     }

@@ -9,7 +9,7 @@ namespace MelvoVel.Foundation
 {
     /// <summary>
     /// Static wrapper over Unity Social, backed by Google Play Games. OnBusy(true) is raised at the
-    /// start of each UI call, but some paths never raise OnBusy(false).
+    /// start of each UI call and OnBusy(false) when it is done.
     /// </summary>
     public sealed class GameCenterManager
     {
@@ -53,16 +53,11 @@ namespace MelvoVel.Foundation
         public static string GetLeaderboardIdByLevelKey(LevelKey key)
         {
             int count = AppConfig.GetGameCenterInfo().Count;
-            // The key is checked against the list size before the search. A key equal to or above
-            // the count fails even if a matching entry exists.
-            if ((int)key < count)
+            for (int i = 0; i < count; i++)
             {
-                for (int i = 0; i < count; i++)
+                if (AppConfig.GetGameCenterInfo()[i].GetLevelKey() == key)
                 {
-                    if (AppConfig.GetGameCenterInfo()[i].GetLevelKey() == key)
-                    {
-                        return AppConfig.GetGameCenterInfo()[i].GetLeaderboardId();
-                    }
+                    return AppConfig.GetGameCenterInfo()[i].GetLeaderboardId();
                 }
             }
             Debug.LogError("GameCentetManager : Leaderboard not found!");
@@ -86,7 +81,6 @@ namespace MelvoVel.Foundation
         public static void Authenticate(Action<bool> callback = null)
         {
             OnBusy.Invoke(true);
-            // When the user is already signed in, no callback fires and OnBusy stays true.
             if (!Social.localUser.authenticated)
             {
                 Social.localUser.Authenticate((bool success) => {
@@ -100,6 +94,14 @@ namespace MelvoVel.Foundation
                     OnCompleteAuth(success);
                 });
             }
+            else
+            {
+                if (callback != null)
+                {
+                    callback(true);
+                }
+                OnBusy.Invoke(false);
+            }
         }
 
         public static void Signout()
@@ -107,10 +109,9 @@ namespace MelvoVel.Foundation
             OnBusy.Invoke(true);
             if (Social.localUser.authenticated)
             {
-                // OnBusy(false) is only raised on the signed-in path.
                 GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
-                OnBusy.Invoke(false);
             }
+            OnBusy.Invoke(false);
         }
 
         public static void ShowLeaderboardUi(Action<bool> callback = null)
@@ -124,6 +125,7 @@ namespace MelvoVel.Foundation
                     callback(true);
                 }
                 Social.ShowLeaderboardUI();
+                OnBusy.Invoke(false);
             }
             else
             {
@@ -151,6 +153,7 @@ namespace MelvoVel.Foundation
                     callback(true);
                 }
                 Social.ShowAchievementsUI();
+                OnBusy.Invoke(false);
             }
             else
             {

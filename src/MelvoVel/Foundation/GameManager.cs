@@ -199,12 +199,13 @@ namespace MelvoVel.Foundation
         
         /// <summary>
         /// No guard, so repeated calls raise Revive again each time. This also reopens a game that
-        /// has ended by clearing _isEnd.
+        /// has ended by clearing _isEnd and _isStop.
         /// </summary>
         public static void Revive(SchemeType schemeType, bool raiseEvent = true)
         {
             _isEnd = false;
             _isPlay = true;
+            _isStop = false;
             _isRevive = true;
             _didRevive = true;
             _hasPendingRevive = true;

@@ -277,12 +277,14 @@ namespace MelvoVel.Foundation
         public static bool IsConnectedToInternet()
         {
 #if UNITY_ANDROID
-            var pluginClass = new AndroidJavaClass(unityPackage + "NetworkChangeReceiver");
-            var playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            var activity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
-            var isConnectedToInternet = pluginClass.CallStatic<bool>("getConnectivityStatus", activity);
+            using (var pluginClass = new AndroidJavaClass(unityPackage + "NetworkChangeReceiver"))
+            using (var playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (var activity = playerClass.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                var isConnectedToInternet = pluginClass.CallStatic<bool>("getConnectivityStatus", activity);
 
-            return isConnectedToInternet;
+                return isConnectedToInternet;
+            }
 #else
             return UnityEngine.Application.internetReachability != NetworkReachability.NotReachable;
 #endif

@@ -19,8 +19,11 @@ namespace MelvoVel.Foundation
 
             if (AppConfig.GetLinks().Count > index)
             {
-                // Always returns the Android link, even on iOS.
+#if UNITY_IOS
+                return AppConfig.GetLinks()[index].iOSLink;
+#else
                 return AppConfig.GetLinks()[index].androidLink;
+#endif
             }
             return null;
         }

@@ -55,16 +55,15 @@ namespace MelvoVel.Foundation
 			{
 				words.Clear();
 
-				// Lines are split on the platform newline only, so a file saved with other line
-				// endings may come through as one line.
-				var lines = textAsset.text.Split(new string[] { System.Environment.NewLine }, System.StringSplitOptions.RemoveEmptyEntries);
+				// Lines are split on Windows and Unix line endings alike, whatever the platform.
+				var lines = textAsset.text.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
 				for (int i = 0; i < lines.Length; i++)
 				{
 					// The limit of 2 splits on the first comma only, so a translation may itself
 					// contain commas, e.g. "ok,Yes, sure" maps "ok" to "Yes, sure".
 					var p = lines[i].Split(new char[] { ',' }, 2);
 					if (p.Length == 2)
-						words.Add(p[0], p[1]);
+						words[p[0]] = p[1];
 				}
 
 				// The language is saved only after its file loaded, so the next start reopens it
@@ -110,11 +109,10 @@ namespace MelvoVel.Foundation
 
 		public static void Change(Language locale)
 		{
-			// The language is set before loading, so after a missing file currentLocale names a
-			// language whose words are not loaded and no event is raised.
-			_currentLocale = locale;
-			TextAsset textAsset = (TextAsset)Resources.Load(RESOURCES_DIRECTORY + _currentLocale.ToString().ToLower());
+			// A language without a file changes nothing: the old language and its words stay.
+			TextAsset textAsset = (TextAsset)Resources.Load(RESOURCES_DIRECTORY + locale.ToString().ToLower());
 			if (textAsset == null) return;
+			_currentLocale = locale;
 			ReadAsset(textAsset);
 			OnChange(_currentLocale);
 		}

@@ -32,6 +32,7 @@ namespace MelvoVel.Foundation
 		private static bool scoreDataWasLoaded = false;
 		private static bool scoreDataWasModified = true;
 		private static bool scoreDataKeyWasSelected = false;
+		private static bool scoreWasFlushed = false;
 		private static string selectedKey;
 		private static float bestScoreProgressPopupStartXPosition;
 		private static float bestScoreProgressPopupEndXPosition;
@@ -43,11 +44,15 @@ namespace MelvoVel.Foundation
 		public static int bestScoreProgress { get { return _bestScoreProgress; } }
 
 		/// <summary>
-		/// Loading happens once per process: after the first load, later keys change only where
-		/// SaveScores writes, not which data is held.
+		/// Loading happens once per key: a different key drops the data held for the old one, so it
+		/// is never saved under the new key.
 		/// </summary>
 		public static void SetKey(string key, bool loadScoreData = true)
 		{
+			if (key != selectedKey)
+			{
+				scoreDataWasLoaded = false;
+			}
 			selectedKey = key;
 			if (loadScoreData)
 			{
@@ -81,7 +86,7 @@ namespace MelvoVel.Foundation
 			{
 				return;
 			}
-			// Loads only once; a missing entry gives a fresh ScoreData.
+			// Loads only once per key; a missing entry gives a fresh ScoreData.
 			if (!scoreDataWasLoaded)
 			{
 				scoreDataWasLoaded = true;
@@ -156,6 +161,7 @@ namespace MelvoVel.Foundation
 			if (IsScoreDataWasLoaded())
 			{
 				scoreDataWasModified = true;
+				scoreWasFlushed = false;
 				// Best score is updated before progress, so once the current score passes the
 				// best, progress works out to 100 and stays there.
 				currentScore += score;
@@ -173,6 +179,7 @@ namespace MelvoVel.Foundation
 			if (IsScoreDataWasLoaded())
 			{
 				scoreDataWasModified = true;
+				scoreWasFlushed = false;
 				_scoreData.totalPlayed += value;
 				return _scoreData.totalPlayed;
 			}
@@ -263,11 +270,15 @@ namespace MelvoVel.Foundation
 		public static void SaveScores()
 		{
 			// Writes only after a change since the last load or save, and only once data has been
-			// loaded.
+			// loaded. After Flush, the last score it set is kept until a new round scores or is
+			// counted.
 			if (scoreDataWasLoaded && scoreDataWasModified)
 			{
 				scoreDataWasModified = false;
-				_scoreData.lastScore = currentScore;
+				if (!scoreWasFlushed)
+				{
+					_scoreData.lastScore = currentScore;
+				}
 				PlayerPrefs.SetString(GetKeyWithPostfix(GetKey()), JsonUtility.ToJson(_scoreData));
 				Print("Score was saved!");
 			}
@@ -281,6 +292,7 @@ namespace MelvoVel.Foundation
 		{
 			_scoreData.lastScore = currentScore;
 			currentScore = 0;
+			scoreWasFlushed = true;
 			_bestScoreProgress = 0;
 			isBestScoreWasExceeded = false;
 			ClearProgressCompletionPopup();

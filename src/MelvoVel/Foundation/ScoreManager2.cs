@@ -126,6 +126,10 @@ namespace MelvoVel.Foundation
 		/// <param name="loadScoreData">Load the score data after assigning the key</param>
 		public static void SetKey(string key, bool loadScoreData = true)
 		{
+			// A different key drops the data held for the old one, so it is never saved under the
+			// new key.
+			if (key != selectedKey)
+				scoreDataWasLoaded = false;
 			selectedKey = key;
 			if (loadScoreData)
 				LoadScores();
@@ -172,8 +176,7 @@ namespace MelvoVel.Foundation
 				return;
 			}
 
-			// Data is read only once per run. A later SetKey with a different key does not reload
-			// while this flag stays true.
+			// Data is read only once per key; SetKey with a different key clears this flag.
 			if (!scoreDataWasLoaded)
 			{
 				scoreDataWasLoaded = true;
@@ -429,6 +432,7 @@ namespace MelvoVel.Foundation
 			// The session score becomes the last score and the per-session state is reset. Stored
 			// totals are kept.
 			_scoreData.lastScore = currentScore;
+			scoreDataWasModified = true;
 			currentScore = 0;
 			_bestScoreProgress = 0;
 			isBestScoreWasExceeded = false;
@@ -446,8 +450,9 @@ namespace MelvoVel.Foundation
 				if (!isBestScoreWasExceeded)
 				{
 					// The event fires once per session. Later gains keep raising the stored best
-					// silently until Flush clears the flag.
+					// silently until Flush clears the flag. The best before this session is kept.
 					isBestScoreWasExceeded = true;
+					_scoreData.oldBestScore = _scoreData.bestScore;
 					OnExceededBestScore(currentScore);
 				}
 				_scoreData.bestScore = currentScore;
