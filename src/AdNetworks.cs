@@ -98,15 +98,15 @@ public class AdNetworks : MonoBehaviour
     /// <summary>
     /// Initialize the specified ad priorities and ad removed.
     /// </summary>
-    /// <param name="adPrioriries">Ad prioriries.</param>
+    /// <param name="adPriorities">Ad priorities.</param>
     /// <param name="adRemoved">If set to <c>true</c> ad removed.</param>
-    public void Initialize(AdPriorities adPrioriries, bool adRemoved)
+    public void Initialize(AdPriorities adPriorities, bool adRemoved)
     {
         // Deduplication must happen first, or a network listed twice would be initialised and
         // registered twice.
         RemoveDuplicateNetworks();
 
-        adPriorities = adPrioriries;
+        this.adPriorities = adPriorities;
         this.adRemoved = adRemoved;
 
         for (int i = 0; i < adNetworks.Count; i++)
@@ -117,7 +117,7 @@ public class AdNetworks : MonoBehaviour
 
             // Availability comes from the priority configuration, not from the network. A network
             // not listed for any type is skipped.
-            adPrioriries.GetAdPriority().CheckNetworkAvailability(out bannerAvailable, out interstitialAvailable, out rewardAvailable, adNetworks[i].NetworkName);
+            adPriorities.GetAdPriority().CheckNetworkAvailability(out bannerAvailable, out interstitialAvailable, out rewardAvailable, adNetworks[i].NetworkName);
 
             bool canUseThisNetwork = bannerAvailable || interstitialAvailable || rewardAvailable;
 

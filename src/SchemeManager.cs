@@ -31,13 +31,13 @@ public sealed class SchemeManager
     /// Play time accumulated before the first interruption. It is not persisted and restarts at 0
     /// on each Initialize.
     /// </summary>
-    static float noInterrruptCounter;
+    static float noInterruptCounter;
     /// <summary>
     /// Rounds and play time since the last interstitial or revive scheme. SaveAndReturnAdScheme
     /// clears them.
     /// </summary>
     static int interstitialGameplayCounter;
-    static float interstitalGameplayElapsedCounter;
+    static float interstitialGameplayElapsedCounter;
     static int nextGameplayToShowRateApp;
 
     #endregion
@@ -78,7 +78,7 @@ public sealed class SchemeManager
             wasWowSchemeServed = (PlayerPrefs.GetInt(WOW_SCHEME_KEY) == 0) ? false : true;
             wasRateSchemeServed = (PlayerPrefs.GetInt(RATE_SCHEME_KEY) == 0) ? false : true;
             interrupt = (PlayerPrefs.GetInt(INTERRUPT_KEY) == 0) ? false : true;
-            noInterrruptCounter = 0;
+            noInterruptCounter = 0;
         }
     }
 
@@ -96,10 +96,10 @@ public sealed class SchemeManager
         if (IsInitialized())
         {
             interstitialGameplayCounter++;
-            interstitalGameplayElapsedCounter += currentGameplayElapsed;
+            interstitialGameplayElapsedCounter += currentGameplayElapsed;
             SchemeType forRevival = SchemeType.None;
             // Evaluated once per call because Interruption adds this round's time to
-            // noInterrruptCounter. A second call would count the round twice.
+            // noInterruptCounter. A second call would count the round twice.
             bool interruption = Interruption(currentGameplayElapsed);
 
             // Wow plus rate wins over everything, even when ads are removed.
@@ -183,7 +183,7 @@ public sealed class SchemeManager
                     SchemeType firstScheme = FirstScheme(isInterstitialAvailable);
                     if (firstScheme != SchemeType.None)
                     {
-                        DebugLog(config.debugMode, "FIRST SCHEME", firstScheme, totalGameplayed, interstitialGameplayCounter, interstitalGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
+                        DebugLog(config.debugMode, "FIRST SCHEME", firstScheme, totalGameplayed, interstitialGameplayCounter, interstitialGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
                                         isVideoAvailable, isInterstitialAvailable, revivalWasShowedCurrentGame);
 
                         SetFirstScheme();
@@ -194,7 +194,7 @@ public sealed class SchemeManager
                                         isVideoAvailable, revivalWasShowedCurrentGame);
                     if (expertScheme != SchemeType.None)
                     {
-                        DebugLog(config.debugMode, "EXPERT SCHEME", expertScheme, totalGameplayed, interstitialGameplayCounter, interstitalGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
+                        DebugLog(config.debugMode, "EXPERT SCHEME", expertScheme, totalGameplayed, interstitialGameplayCounter, interstitialGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
                                         isVideoAvailable, isInterstitialAvailable, revivalWasShowedCurrentGame);
 
                         return SaveAndReturnAdScheme(expertScheme);
@@ -203,7 +203,7 @@ public sealed class SchemeManager
                     SchemeType interstitialScheme = InterstitialScheme(currentGameplayElapsed);
                     if (interstitialScheme != SchemeType.None)
                     {
-                        DebugLog(config.debugMode, "INTERSTITIAL SCHEME", interstitialScheme, totalGameplayed, interstitialGameplayCounter, interstitalGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
+                        DebugLog(config.debugMode, "INTERSTITIAL SCHEME", interstitialScheme, totalGameplayed, interstitialGameplayCounter, interstitialGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
                                         isVideoAvailable, isInterstitialAvailable, revivalWasShowedCurrentGame);
 
                         return SaveAndReturnAdScheme(interstitialScheme);
@@ -212,13 +212,13 @@ public sealed class SchemeManager
                     SchemeType periodicScheme = PeriodicReviveScheme(balance, currentScore, bestScore, isVideoAvailable, revivalWasShowedCurrentGame);
                     if (periodicScheme != SchemeType.None)
                     {
-                        DebugLog(config.debugMode, "PERIODIC REVIVAL SCHEME", periodicScheme, totalGameplayed, interstitialGameplayCounter, interstitalGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
+                        DebugLog(config.debugMode, "PERIODIC REVIVAL SCHEME", periodicScheme, totalGameplayed, interstitialGameplayCounter, interstitialGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
                                         isVideoAvailable, isInterstitialAvailable, revivalWasShowedCurrentGame);
 
                         return SaveAndReturnAdScheme(periodicScheme);
                     }
 
-                    DebugLog(config.debugMode, "NO SCHEME", SchemeType.None, totalGameplayed, interstitialGameplayCounter, interstitalGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
+                    DebugLog(config.debugMode, "NO SCHEME", SchemeType.None, totalGameplayed, interstitialGameplayCounter, interstitialGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
                                         isVideoAvailable, isInterstitialAvailable, revivalWasShowedCurrentGame);
 
                     return SaveAndReturnAdScheme(SchemeType.None);
@@ -234,7 +234,7 @@ public sealed class SchemeManager
             }
         }
         // Reached only when Initialize has not run.
-        DebugLog(config.debugMode, "NO SCHEME", SchemeType.None, totalGameplayed, interstitialGameplayCounter, interstitalGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
+        DebugLog(config.debugMode, "NO SCHEME", SchemeType.None, totalGameplayed, interstitialGameplayCounter, interstitialGameplayElapsedCounter, currentGameplayElapsed, currentScore, bestScore,
                                         isVideoAvailable, isInterstitialAvailable, revivalWasShowedCurrentGame);
 
         return SaveAndReturnAdScheme(SchemeType.None);
@@ -245,15 +245,15 @@ public sealed class SchemeManager
     /// updating _lastSchemeType. The Wow variants are not in SaveAndReturnAdScheme's reset list, so
     /// the interstitial counters keep running.
     /// </summary>
-    static SchemeType SaveAndReturnWowExpertPeriodicScheme(SchemeType tempScheme)
+    static SchemeType SaveAndReturnWowExpertPeriodicScheme(SchemeType reviveScheme)
     {
-        if (tempScheme == SchemeType.ExpertVideoReviveScheme)
+        if (reviveScheme == SchemeType.ExpertVideoReviveScheme)
             return SaveAndReturnAdScheme(SchemeType.WowExpertVideoReviveScheme);
-        else if (tempScheme == SchemeType.ExpertCoinReviveScheme)
+        else if (reviveScheme == SchemeType.ExpertCoinReviveScheme)
             return SaveAndReturnAdScheme(SchemeType.WowExpertCoinReviveScheme);
-        else if (tempScheme == SchemeType.PeriodicVideoReviveScheme)
+        else if (reviveScheme == SchemeType.PeriodicVideoReviveScheme)
             return SaveAndReturnAdScheme(SchemeType.WowPeriodicVideoReviveScheme);
-        else if (tempScheme == SchemeType.PeriodicCoinReviveScheme)
+        else if (reviveScheme == SchemeType.PeriodicCoinReviveScheme)
             return SaveAndReturnAdScheme(SchemeType.WowPeriodicCoinReviveScheme);
         else
             return SchemeType.None;
@@ -414,9 +414,9 @@ public sealed class SchemeManager
     {
         if (!interrupt)
         {
-            noInterrruptCounter += currentGameplayElapsed;
+            noInterruptCounter += currentGameplayElapsed;
 
-            if (noInterrruptCounter < config.noInterruptThreshold)
+            if (noInterruptCounter < config.noInterruptThreshold)
 
                 return false;
             else
@@ -487,7 +487,7 @@ public sealed class SchemeManager
         // rounds of 12, 10 and 9 give 31.
         if (currentGameplayElapsed >= config.interstitialMaxGamplayElapsedThreshold
             || interstitialGameplayCounter >= config.interstitialGamplayThreshold
-            && interstitalGameplayElapsedCounter >= config.interstitialGamplayElapsedThreshold)
+            && interstitialGameplayElapsedCounter >= config.interstitialGamplayElapsedThreshold)
         {
             return SchemeType.InterstitialScheme;
         }
@@ -533,7 +533,7 @@ public sealed class SchemeManager
     public static void ResetInterstitialSchemeCounter()
     {
         interstitialGameplayCounter = 0;
-        interstitalGameplayElapsedCounter = 0;
+        interstitialGameplayElapsedCounter = 0;
         if (AdManager.debugMode)
             Debug.Log("AdManager : Interstitial Scheme Counter Was Reset");
     }
@@ -554,7 +554,7 @@ public sealed class SchemeManager
 
             Debug.Log("AdManager : Interstitial Gameplay Counter - " + interstitialGameplayCounter.ToString());
 
-            Debug.Log("AdManager : Interstitial Gameplay Elapsed Counter - " + interstitalGameplayElapsedCounter.ToString());
+            Debug.Log("AdManager : Interstitial Gameplay Elapsed Counter - " + interstitialGameplayElapsedCounter.ToString());
 
             Debug.Log("AdManager : Current Gameplay Elapsed : " + currentGameplayElapsed.ToString());
 
