@@ -38,7 +38,7 @@ namespace PelravelHouseAd
 
 		public const string PRELOADED_JSON_DIRECTORY_NAME = "PreloadedJson";
 		public const string PRELOADED_JSON_FILE_NAME = "housead";
-		public const string PRELOADED_JSON_FILE_EXTENTION = ".json";
+		public const string PRELOADED_JSON_FILE_EXTENSION = ".json";
 		public const string PRELOADED_HOUSEAD_DIRECTORY_NAME = "PreloadedHouseAd";
 		public const string PRELOADED_FEATUREDAD_DIRECTORY_NAME = "PreloadedFeaturedAd";
 
@@ -512,11 +512,11 @@ namespace PelravelHouseAd
 		/// <summary>
 		/// Shows featured ad with with random ad in full screen.
 		/// </summary>
-		/// <param name="currentGameplayed">Current gameplayed.</param>
+		/// <param name="currentGamePlayed">Current gameplayed.</param>
 		/// <param name="skipSameGameplay">If set to <c>true</c> skip same gameplay.</param>
 		/// <param name="loadDelay">Load delay.</param>
-		public static void ShowFeaturedAdUi (int currentGameplayed = 0, bool skipSameGameplay = true, float loadDelay = 0.0F) {
-			FeaturedAdUi.Show (currentGameplayed, skipSameGameplay, loadDelay);
+		public static void ShowFeaturedAdUi (int currentGamePlayed = 0, bool skipSameGameplay = true, float loadDelay = 0.0F) {
+			FeaturedAdUi.Show (currentGamePlayed, skipSameGameplay, loadDelay);
 		}
 
 		public static void LoadMoreGameScene () {
