@@ -240,7 +240,7 @@ namespace PelravelHouseAd
 			}
 		}
 
-		private IEnumerator LoadJsonFromRemote (string url, Action<bool, string> success) {
+		private IEnumerator LoadJsonFromRemote (string url, Action<bool, string> onComplete) {
 			WWW www = new WWW (url);
 
 			yield return www;
@@ -250,13 +250,13 @@ namespace PelravelHouseAd
 				isRemoteJsonLoaded = true;
 				if (OnJsonRequestComplete != null)
 					OnJsonRequestComplete (true, www.text);
-				success (true, www.text);
+				onComplete (true, www.text);
 			} else {
 				remoteJson = null;
 				isRemoteJsonLoaded = false;
 				if (OnJsonRequestComplete != null)
 					OnJsonRequestComplete (false, null);
-				success (false, null);
+				onComplete (false, null);
 			}
 		}
 
@@ -347,26 +347,26 @@ namespace PelravelHouseAd
 				// Keep all informations about FeaturedAd.
 				allPerfectFeaturedAdInfo = new HouseAdInfo[totalPerfectFeaturedAd];
 
-				int _allPerfectHouseAdInfo = 0;
-				int _allPerfectFeaturedAdInfo = 0;
+				int perfectHouseAdCount = 0;
+				int perfectFeaturedAdCount = 0;
 
 				// Store total.
 				for (int i = 0; i < totalHouseAd; i++) {
 					if (!this.houseAds[i].isBroken) {
-						perfectHouseAds [_allPerfectHouseAdInfo] = this.houseAds [i];
+						perfectHouseAds [perfectHouseAdCount] = this.houseAds [i];
 
-						_allPerfectHouseAdInfo++;
+						perfectHouseAdCount++;
 					}
 
 					if (!this.houseAds[i].isBroken && this.houseAds[i].featured) {
-						allPerfectFeaturedAdInfo [_allPerfectFeaturedAdInfo] = this.houseAds [i];
+						allPerfectFeaturedAdInfo [perfectFeaturedAdCount] = this.houseAds [i];
 
-						_allPerfectFeaturedAdInfo++;
+						perfectFeaturedAdCount++;
 					}
 				}
 				// A featured image can load while its house ad is broken: that ad is left out, so no empty slot stays and the count matches.
-				Array.Resize (ref allPerfectFeaturedAdInfo, _allPerfectFeaturedAdInfo);
-				totalPerfectFeaturedAd = _allPerfectFeaturedAdInfo;
+				Array.Resize (ref allPerfectFeaturedAdInfo, perfectFeaturedAdCount);
+				totalPerfectFeaturedAd = perfectFeaturedAdCount;
 			} else {
 				isReadyHouseAd = false;
 			} // end of if else
@@ -558,10 +558,10 @@ namespace PelravelHouseAd
 
 					self.randomFeaturedAds.Clear ();
 
-					var lastShowAdIndex = PlayerPrefs.GetInt (LAST_SHOWED_FEATURED_AD_STRING);
+					var lastShownAdEpoch = PlayerPrefs.GetInt (LAST_SHOWED_FEATURED_AD_STRING);
 
 					for (int i = 0; i < featuredAds.Length; i++) {
-						if (featuredAds [i].updated != lastShowAdIndex) {
+						if (featuredAds [i].updated != lastShownAdEpoch) {
 							self.randomFeaturedAds.Add (featuredAds [i]);
 						}
 					}						
