@@ -111,8 +111,8 @@ public class AppController : MonoBehaviour
             // The last selected level must be restored before ScoreManager gets its key, so saved
             // scores load for that level.
             var key = LevelManager.GetLastSelectedLevelIndex();
-            var gameScore = LevelManager.SelectLevel((LevelKey)key);
-            ScoreManager.SetKey(gameScore, true);
+            var levelKey = LevelManager.SelectLevel((LevelKey)key);
+            ScoreManager.SetKey(levelKey, true);
             
             var soundConfig = AppConfig.GetSoundConfig();
             // Sets the recycle source on the config from this call, and passes a config from a

@@ -8,7 +8,7 @@ public class LocaleString
 	/// The constant name is spelled this way, but the key is "avg"; renaming the constant does not
 	/// change the key.
 	/// </summary>
-	public const string AVGERAGE = "avg";
+	public const string AVERAGE = "avg";
 	public const string BEST_SCORE = "best_score";
 	public const string BEST = "best";
 	public const string CANCEL = "cancel";

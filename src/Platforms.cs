@@ -7,7 +7,7 @@ public class Platforms : MonoBehaviour {
 	
 	public GameObject platformParent;
 	public Platform basePlatfrom;
-	public static Platform relativePlatfrom;
+	public static Platform relativePlatform;
 
 	Vector3 largeSize = new Vector3 (0.5f, 0.7f, 0.5f);
 	Vector3 mediumSize = new Vector3 (0.4f, 0.6f, 0.4f);
@@ -47,13 +47,13 @@ public class Platforms : MonoBehaviour {
 		int score = (GameManager.didRevive) ? ScoreManager.GetLastScore () : 0;
 		nextRubyScore = score + UnityEngine.Random.Range (5, 10);
 
-		Loop<Platform> (platfromRecycler.GetObjectList (), delegate(Platform platfrom) {
-			platfrom.SetActive(false);
+		Loop<Platform> (platfromRecycler.GetObjectList (), delegate(Platform platform) {
+			platform.SetActive(false);
 		});
 
 		// Restarts the chain at the base platform, which is always large, static and without a
 		// ruby.
-		relativePlatfrom = basePlatfrom;
+		relativePlatform = basePlatfrom;
 
 		basePlatfrom.SetMovement (false);
 		basePlatfrom.SetActive (true);
@@ -81,12 +81,12 @@ public class Platforms : MonoBehaviour {
 
 		if (GameManager.isTutorial) {
 			
-			platform.SetPosition (self.basePlatfrom, relativePlatfrom, self.xOffset [xRandom]);
+			platform.SetPosition (self.basePlatfrom, relativePlatform, self.xOffset [xRandom]);
 			platform.SetMovement (false);
 
 		} else {
 			int yRandom = UnityEngine.Random.Range (0, self.yOffset.Length);
-			platform.SetPosition (self.basePlatfrom, relativePlatfrom, self.xOffset [xRandom], self.yOffset [yRandom]);
+			platform.SetPosition (self.basePlatfrom, relativePlatform, self.xOffset [xRandom], self.yOffset [yRandom]);
 			// Range upper bounds are exclusive, so about one platform in four moves, with type 1,
 			// 2 or 3.
 			platform.SetMovement ((UnityEngine.Random.Range(0,4) == 0), UnityEngine.Random.Range (1,4));
@@ -96,30 +96,30 @@ public class Platforms : MonoBehaviour {
 
 		platform.ruby.SetActive (self.IsRubyTime ());
 		// Links the old tail to the new one before advancing the tail.
-		relativePlatfrom.nextplatform = platform;
-		relativePlatfrom = platform;
+		relativePlatform.nextplatform = platform;
+		relativePlatform = platform;
 
 		return platform;
 	}
 
 	public bool IsRubyTime(){
 
-		int percer = UnityEngine.Random.Range (0, 100);
+		int percent = UnityEngine.Random.Range (0, 100);
 		// Values 0 to 25 out of 0 to 99 give 26 cases, so the chance is 26%, not 25%.
-		return (percer <= 25);
+		return (percent <= 25);
 
 	}
 
 	public Vector3 GetSize(){
 
 		// Tutorial platforms are always large. Otherwise each size has a one-in-three chance.
-		int percer = (GameManager.isTutorial) ? 0 : UnityEngine.Random.Range (0, 3);
+		int sizeIndex = (GameManager.isTutorial) ? 0 : UnityEngine.Random.Range (0, 3);
 
-		if (percer == 0) {
+		if (sizeIndex == 0) {
 
 			return largeSize;
 
-		} else if (percer == 1) {
+		} else if (sizeIndex == 1) {
 
 			return mediumSize;
 

@@ -75,10 +75,10 @@ public class Player : MonoBehaviour {
 		transform.position = new Vector3 (-1.45f, -1.6f, 0);
 
 		// Change particle system rate
-		var emmision_module = playerParticle.emission;
-		var emmision_rateovertime = emmision_module.rate;
-		emmision_rateovertime.constantMax = 20f;
-		emmision_module.rate = emmision_rateovertime;
+		var emission_module = playerParticle.emission;
+		var emission_rateovertime = emission_module.rate;
+		emission_rateovertime.constantMax = 20f;
+		emission_module.rate = emission_rateovertime;
 
 		smoothFollow = Camera.main.GetComponent<SmoothFollow>();
 		smoothFollow.ResetCam (transform);
@@ -140,10 +140,10 @@ public class Player : MonoBehaviour {
 			rb.AddForce(moveForce);
 
 			// Change particle system rate
-			var emmision_module = playerParticle.emission;
-			var emmision_rateovertime = emmision_module.rate;
-			emmision_rateovertime.constantMax = 200f;
-			emmision_module.rate = emmision_rateovertime;
+			var emission_module = playerParticle.emission;
+			var emission_rateovertime = emission_module.rate;
+			emission_rateovertime.constantMax = 200f;
+			emission_module.rate = emission_rateovertime;
 
 			if (lastStandingPlatform.transform.position.y > rb.transform.position.y)
 				return;

@@ -23,7 +23,7 @@ public class SmoothFollow : MonoBehaviour {
 	private Camera mainCam;
 
 	private float targetXPos;
-	private float previousTragetXPos;
+	private float previousTargetXPos;
 	private Rigidbody2D targetRigidBody;
 	private System.Action followCompleteAction;
 
@@ -77,7 +77,7 @@ public class SmoothFollow : MonoBehaviour {
 
 	}
 
-	public void Follow(bool value, System.Action followScompleteAction = null){
+	public void Follow(bool value, System.Action followCompleteAction = null){
 
 		// Static, so every instance and Parallaxer see the same state. The callback argument is
 		// ignored. A stop lets the next follow raise the move-start event again.
