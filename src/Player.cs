@@ -185,9 +185,7 @@ public class Player : MonoBehaviour {
 
 	void OnTriggerExit2D(Collider2D other){
 
-		int num = other.gameObject.layer;
-
-		if (num == 9)
+		if (other.gameObject.layer == 9)
 			isExitPlatform = true;
 
 	}
