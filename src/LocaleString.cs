@@ -4,10 +4,6 @@
 /// </summary>
 public class LocaleString
 {
-	/// <summary>
-	/// The constant name is spelled this way, but the key is "avg"; renaming the constant does not
-	/// change the key.
-	/// </summary>
 	public const string AVERAGE = "avg";
 	public const string BEST_SCORE = "best_score";
 	public const string BEST = "best";
