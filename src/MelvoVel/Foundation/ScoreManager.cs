@@ -132,8 +132,8 @@ namespace MelvoVel.Foundation
 			// Maps progress 0 to 100 onto the span; e.g. start 10, end 210, progress 50 gives 10 +
 			// 2 * 50 = 110. The span is taken as positive, so an end left of the start still moves
 			// right.
-			float value = Mathf.Abs(bestScoreProgressPopupStartXPosition - bestScoreProgressPopupEndXPosition);
-			float normalized = value / 100f;
+			float span = Mathf.Abs(bestScoreProgressPopupStartXPosition - bestScoreProgressPopupEndXPosition);
+			float normalized = span / 100f;
 			return bestScoreProgressPopupStartXPosition + (normalized * _bestScoreProgress);
 		}
 
@@ -324,10 +324,10 @@ namespace MelvoVel.Foundation
 			{
 				// Integer percent, cut off: 49 of 50 gives 98. A best of 0 gives 0 to avoid
 				// dividing by zero.
-				int value = _scoreData.bestScore == 0 ? 0 : (int)(((float)currentScore / (float)_scoreData.bestScore) * 100f);
-				if (value != _bestScoreProgress)
+				int progress = _scoreData.bestScore == 0 ? 0 : (int)(((float)currentScore / (float)_scoreData.bestScore) * 100f);
+				if (progress != _bestScoreProgress)
 				{
-					_bestScoreProgress = value;
+					_bestScoreProgress = progress;
 					OnBestScoreProgressValueChange(_bestScoreProgress);
 				}
 				CalculateProgressCompletionPopup();

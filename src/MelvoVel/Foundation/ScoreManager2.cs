@@ -236,8 +236,8 @@ namespace MelvoVel.Foundation
 		{
 			var range = bestScoreProgressPopupStartPosition - bestScoreProgressPopupEndPosition;
 			// One percent of the span between the two positions, scaled by the current progress.
-			var currentPercentage = range / 100.0f;
-			return currentPercentage * _bestScoreProgress;
+			var onePercent = range / 100.0f;
+			return onePercent * _bestScoreProgress;
 		}
 
 		/// <summary>
