@@ -176,7 +176,7 @@ namespace MelvoVel.Foundation
             // Success stores 0 and failure stores 1. TryAutoAuthenticate reads the stored value
             // back as an AutoAuth, so that enum's numbering decides whether the next boot signs in
             // automatically.
-            PlayerPrefs.SetInt(AUTO_AUTH, success ? 0 : 1);	// create an int preference for convenience
+            PlayerPrefs.SetInt(AUTO_AUTH, success ? (int)AutoAuth.OnBoot : (int)AutoAuth.Manual);	// create an int preference for convenience
         }
 
         public static void ReportProgress(int levelIndex, int score, Action<bool> callback = null)

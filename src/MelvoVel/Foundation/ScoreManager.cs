@@ -324,7 +324,7 @@ namespace MelvoVel.Foundation
 			{
 				// Integer percent, cut off: 49 of 50 gives 98. A best of 0 gives 0 to avoid
 				// dividing by zero.
-				int progress = _scoreData.bestScore == 0 ? 0 : (int)(((float)currentScore / (float)_scoreData.bestScore) * 100f);
+				int progress = _scoreData.bestScore == 0 ? 0 : (int)(((float)currentScore / _scoreData.bestScore) * 100f);
 				if (progress != _bestScoreProgress)
 				{
 					_bestScoreProgress = progress;
@@ -336,7 +336,7 @@ namespace MelvoVel.Foundation
 
 		public static int GetBestScoreProgress(int _currentScore, int _bestScore)
 		{
-			return _bestScore == 0 ? 0 : (int)(((float)_currentScore / (float)_bestScore) * 100f);
+			return _bestScore == 0 ? 0 : (int)(((float)_currentScore / _bestScore) * 100f);
 		}
 
 		private static void CalculateProgressCompletionPopup()
