@@ -352,21 +352,21 @@ public class HudUi : UiView
         // under a dialog that is showing.
         if (!ModalManager.isOpenModal)
         {
-            ButtonOptions sharedInstance = ButtonOptions.GetSharedInstance();
-            sharedInstance.positiveButtonText = LocaleManager.Translate("resume");
-            sharedInstance.positiveButtonAction = delegate
+            ButtonOptions buttonOptions = ButtonOptions.GetSharedInstance();
+            buttonOptions.positiveButtonText = LocaleManager.Translate("resume");
+            buttonOptions.positiveButtonAction = delegate
             {
                 Time.timeScale = 1f;
                 GameManager.Resume();
             };
             // Tapping the icon resumes the game, just like the button.
-            sharedInstance.iconAction = sharedInstance.positiveButtonAction;
-            ModalOptions sharedInstance2 = ModalOptions.GetSharedInstance();
-            sharedInstance2.title = LocaleManager.Translate("paused");
-            sharedInstance2.body = LocaleManager.Translate("resume_game");
-            sharedInstance2.icon = ModalIconName.Pause;
-            sharedInstance2.buttonOptions = sharedInstance;
-            ModalManager.DisplayModal(sharedInstance2);
+            buttonOptions.iconAction = buttonOptions.positiveButtonAction;
+            ModalOptions modalOptions = ModalOptions.GetSharedInstance();
+            modalOptions.title = LocaleManager.Translate("paused");
+            modalOptions.body = LocaleManager.Translate("resume_game");
+            modalOptions.icon = ModalIconName.Pause;
+            modalOptions.buttonOptions = buttonOptions;
+            ModalManager.DisplayModal(modalOptions);
             // Time is frozen only after the dialog is shown. Every resume path sets the time scale
             // back to 1.
             Time.timeScale = 0f;
@@ -425,9 +425,9 @@ public class HudUi : UiView
         }
         for (float i = 0f; i < 1f; i += Time.deltaTime / 0.15f)
         {
-            Color color2 = new Color(1f, 1f, 1f, Mathf.Lerp(1f, 0f, i));
-            bestScorePercentPopupBg.color = color2;
-            bestScorePercentPopupText.color = color2;
+            Color color = new Color(1f, 1f, 1f, Mathf.Lerp(1f, 0f, i));
+            bestScorePercentPopupBg.color = color;
+            bestScorePercentPopupText.color = color;
             bestScoreProgressPopupRect.anchoredPosition = Vector2.Lerp(bestScoreProgressMiddlePos, bestScoreProgressStartPos, i);
             yield return null;
         }

@@ -115,21 +115,21 @@ public class StatsUi : UiView
     private void InternalShare(bool shareWithScreen = true)
     {
         AnalyticsService.Report("Score_Shared");
-        string tile = LocaleManager.Translate("shared_title");
+        string subject = LocaleManager.Translate("shared_title");
         int score = ScoreManager.GetBestScore();
         // A best score of 0 means nothing to brag about, so a plain invitation text is used.
         string description = score == 0 ? LocaleManager.Translate("download_this_amazing_game") : LocaleManager.Translate("just_managed_a_score", score.ToString());
 
         if (shareWithScreen)
         {
-            Helper.ShareScreen(this, tile, description, () =>
+            Helper.ShareScreen(this, subject, description, () =>
             {
                 UiManager.eligibleForClick = true;
             });
         }
         else
         {
-            Helper.ShareImage(tile, description, null, () =>
+            Helper.ShareImage(subject, description, null, () =>
             {
                 UiManager.eligibleForClick = true;
             });
