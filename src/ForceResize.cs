@@ -61,9 +61,7 @@ public class ForceResize : MonoBehaviour {
 	/// </summary>
 	bool Approximately(float a, float b)
 	{
-		float dif = Mathf.Abs(a - b);
-
-		if(dif > 0.05f)
+		if(Mathf.Abs(a - b) > 0.05f)
 		{
 			return false;
 		}

@@ -127,7 +127,7 @@ public class HudUi : UiView
     private void OnBestScoreProgressValueChange(int percent)
     {
         // The percent maps straight onto the fill, e.g. 45 gives a fillAmount of 0.45.
-        bestScoreProgressFillImage.fillAmount = (float)percent / 100f;
+        bestScoreProgressFillImage.fillAmount = percent / 100f;
         bestScorePercentPopupText.text = percent + "%";
         // The popup's resting position follows the progress along the bar, always at y = -70. The
         // popup animation also uses this as its end point.
@@ -297,14 +297,12 @@ public class HudUi : UiView
 
     public void ChangeTheme()
     {
-        int themeNo = themes.GetThemeNo();
-        themes.Change(themeNo, paltforms, backgrounds, foregrounds);
+        themes.Change(themes.GetThemeNo(), paltforms, backgrounds, foregrounds);
     }
 
     private void PlaySound()
     {
-        MenuUi uiView = UiManager.GetUiView<MenuUi>();
-        SoundManager.PlayWithFade(uiView.bgSoundChristmas, 1f, 0f, 0.5f, null);
+        SoundManager.PlayWithFade(UiManager.GetUiView<MenuUi>().bgSoundChristmas, 1f, 0f, 0.5f, null);
     }
 
     public override void OnUiViewOpenFinish()
@@ -336,8 +334,7 @@ public class HudUi : UiView
         bestScoreProgressBarShouldShow = false;
         player.smoothFollow.Follow(false);
         headerRect.anchoredPosition = headerEnd;
-        MenuUi uiView = UiManager.GetUiView<MenuUi>();
-        AudioSource bgSoundChristmas = uiView.bgSoundChristmas;
+        AudioSource bgSoundChristmas = UiManager.GetUiView<MenuUi>().bgSoundChristmas;
         // Fades out the seasonal music only when mode 1 started it, it is still playing and sound
         // is on.
         if (gameMode == 1 && bgSoundChristmas.isPlaying && SoundManager.soundMode == SoundMode.SoundOn)

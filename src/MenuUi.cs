@@ -946,8 +946,7 @@ public class MenuUi : UiView
             UiManager.eligibleForClick = false;
             SoundManager.Play(SoundName.Button, delegate
             {
-                bool hasPermission = Helper.HasPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE);
-                if (hasPermission)
+                if (Helper.HasPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE))
                 {
                     InternalShare();
                 }

@@ -40,7 +40,7 @@ public class RePositionWithCam : MonoBehaviour {
 
     float GetCameraHorizontalExtent ()
     {
-        return (Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height));
+        return (Camera.main.orthographicSize * ((float)Screen.width / Screen.height));
     }
 
     float GetCameraVerticalExtent()

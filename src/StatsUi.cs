@@ -62,8 +62,7 @@ public class StatsUi : UiView
                 {
                     // Sharing the screen needs storage write access. Without it the share goes
                     // ahead with no screenshot.
-                    bool hasPermission = Helper.HasPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE);
-                    if (hasPermission)
+                    if (Helper.HasPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE))
                     {
                         InternalShare(true);
                     }
