@@ -174,7 +174,7 @@ public class HudUi : UiView
         bestScoreText.text = bestScore.ToString();
         // Once the best score reaches 10 the flag stays set. It is cleared only when the view
         // closes.
-        if (!bestScoreProgressBarShouldShow && bestScore >= 10)
+        if (!bestScoreProgressBarShouldShow && bestScore >= bestScoreProgressThreshold)
         {
             bestScoreProgressBarShouldShow = true;
         }
@@ -269,7 +269,7 @@ public class HudUi : UiView
         gameplay.SetActive(value: true);
         balanceText.text = Inventory.GetItemBalance("currency").ToString();
         currentScoreText.text = ScoreManager.GetCurrentScore().ToString();
-        bestScoreProgressBarShouldShow = ScoreManager.GetBestScore() >= 10;
+        bestScoreProgressBarShouldShow = ScoreManager.GetBestScore() >= bestScoreProgressThreshold;
         // The progress popup is hidden when the best score is already fully reached (100 percent).
         bestScoreProgressPopupRect.gameObject.SetActive(ScoreManager.bestScoreProgress < 100);
         bestScoreTitle.text = LocaleManager.Translate("best");
@@ -378,7 +378,7 @@ public class HudUi : UiView
 
     public void UpdateUi(int currentScore, int bestScore)
     {
-        if (!GameManager.isTutorial && bestScore >= 10 && !bestScoreProgressBarShouldShow)
+        if (!GameManager.isTutorial && bestScore >= bestScoreProgressThreshold && !bestScoreProgressBarShouldShow)
         {
             bestScoreProgressBarShouldShow = true;
         }
