@@ -171,7 +171,7 @@ public class FBActionHandler : MonoBehaviour
                 var toValue = value["to"] as Dictionary<string, object>;
                 string fromName = fromValue["name"] as string;
                 string fromID = fromValue["id"] as string;
-                string obID = value["id"] as string;
+                string requestID = value["id"] as string;
 
                 //if there is a message
                 if (value.ContainsKey("message"))
@@ -185,7 +185,7 @@ public class FBActionHandler : MonoBehaviour
                 string toId = toValue["id"] as string;
 
                 // confirm the object id
-                FB.API(obID + "?fields=object,from", HttpMethod.GET, delegate(IGraphResult graphResult)
+                FB.API(requestID + "?fields=object,from", HttpMethod.GET, delegate(IGraphResult graphResult)
                 {                    
                     if (graphResult.ResultDictionary.ContainsKey("object"))
                     {
@@ -201,7 +201,7 @@ public class FBActionHandler : MonoBehaviour
                             Debug.Log("you got " + starCount + " stars from " + fromName + " " + fromID);
                             // The request is deleted before the notification is shown, so a failed
                             // picture fetch still consumes the gift without notifying the player.
-                            FB.API(obID, HttpMethod.DELETE, delegate(IGraphResult myGraphresult)
+                            FB.API(requestID, HttpMethod.DELETE, delegate(IGraphResult deleteResult)
                                 {
                                     FB.API(Util.GetPictureURL(fromID.ToString(), 128, 128, null), HttpMethod.GET, delegate(IGraphResult pictureResult)
                                         {                                              
@@ -223,7 +223,7 @@ public class FBActionHandler : MonoBehaviour
                     }
                     else
                     {                    
-                        FB.API(obID, HttpMethod.DELETE, delegate(IGraphResult myGraphresult)
+                        FB.API(requestID, HttpMethod.DELETE, delegate(IGraphResult deleteResult)
                         {                        
                         });       
                     }
@@ -290,18 +290,18 @@ public class FBActionHandler : MonoBehaviour
     {
         // Android-only: walks every installed package through JNI and returns true on an exact
         // package-name match.
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");      	
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");      	
+        AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
         AndroidJavaObject appList = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
         int list_size = appList.Call<int>("size");
 
         for (int i = 0; i < list_size; i++)
         {
             AndroidJavaObject appInfo = appList.Call<AndroidJavaObject>("get", i);
-            string packageNew = appInfo.Get<string>("packageName");
+            string packageName = appInfo.Get<string>("packageName");
 
-            if (packageNew.CompareTo(package) == 0)
+            if (packageName.CompareTo(package) == 0)
             {
                 return true;
             }
@@ -436,33 +436,33 @@ public class FBActionHandler : MonoBehaviour
             var entry = (Dictionary<string, object>)obj;            
             string score = "0";
             string userName = string.Empty;         
-            string myID = string.Empty;        
+            string userID = string.Empty;        
             userName = entry["name"].ToString();          
-            myID = entry["id"].ToString();
+            userID = entry["id"].ToString();
 
             // Duplicate ids are skipped before userCount is incremented, so ranks stay contiguous.
-            if (scorePresent.ContainsKey(myID))
+            if (scorePresent.ContainsKey(userID))
             {             
                 continue;
             }
 
-            scorePresent[myID] = true;
+            scorePresent[userID] = true;
             userCount++;
 
-            GameObject ScrollList = Instantiate(FBScrollRow) as GameObject;
-            ScrollList.transform.SetParent(FBScrollViewList.transform);
-            ScrollList.transform.localScale = Vector3.one;
-            ScrollList.transform.localRotation = Quaternion.identity;
-            ScrollList.transform.localPosition = Vector3.zero;
-            ScrollList.transform.GetChild(0).GetComponent<Image>().sprite = profileBar;                    
+            GameObject ScrollRow = Instantiate(FBScrollRow) as GameObject;
+            ScrollRow.transform.SetParent(FBScrollViewList.transform);
+            ScrollRow.transform.localScale = Vector3.one;
+            ScrollRow.transform.localRotation = Quaternion.identity;
+            ScrollRow.transform.localPosition = Vector3.zero;
+            ScrollRow.transform.GetChild(0).GetComponent<Image>().sprite = profileBar;                    
                 
-            DataFB dataFB = ScrollList.GetComponent<DataFB>();
+            DataFB dataFB = ScrollRow.GetComponent<DataFB>();
             dataFB.userName.text = userName;         
 
             dataFB.rank.text = userCount.ToString();
             dataFB.scoreText.text = LocaleManager.Translate("score") + "    " + score;
             dataFB.scoreText.text = string.Empty;
-            dataFB.ID = myID;
+            dataFB.ID = userID;
             dataFB.score = score;
             Image UserAvatar = dataFB.userPic;
 
@@ -477,23 +477,23 @@ public class FBActionHandler : MonoBehaviour
 
             FBScrollViewList.transform.localPosition = new Vector3(x, FBScrollViewList.transform.localPosition.y, 0);
 
-            if (!spriteList.ContainsKey(myID))
+            if (!spriteList.ContainsKey(userID))
             {
                 // Avatars are cached by id; the callback sets the sprite only if the row's Image
                 // still exists, since the panel may have been rebuilt meanwhile.
-                FB.API(Util.GetPictureURL(myID.ToString(), 128, 128, null), HttpMethod.GET, delegate(IGraphResult pictureResult)
+                FB.API(Util.GetPictureURL(userID.ToString(), 128, 128, null), HttpMethod.GET, delegate(IGraphResult pictureResult)
                        {                            
                     if (pictureResult.Error == null)
                     {                        
-                        spriteList[myID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0, 0));
+                        spriteList[userID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0, 0));
                         if (UserAvatar)                       
-                            UserAvatar.sprite = spriteList[myID];                        
+                            UserAvatar.sprite = spriteList[userID];                        
                     }
                 });
             }
             else
             {
-                UserAvatar.sprite = spriteList[myID];
+                UserAvatar.sprite = spriteList[userID];
             }
         } 
     }
@@ -521,24 +521,24 @@ public class FBActionHandler : MonoBehaviour
             var entry = (Dictionary<string, object>)obj;           
             string score = string.Empty;
             string userName = string.Empty;
-            string myID = string.Empty;
+            string userID = string.Empty;
 
             var user = (Dictionary<string, object>)entry["user"];          
             score = entry["score"].ToString();
             userName = user["name"].ToString();        
-            myID = user["id"].ToString();          
+            userID = user["id"].ToString();          
 
-            GameObject ScrollList = Instantiate(FBScrollRow) as GameObject;
-            ScrollList.transform.SetParent(FBScrollViewList.transform);
-            ScrollList.transform.localScale = Vector3.one;
-            ScrollList.transform.localRotation = Quaternion.identity;
-            ScrollList.transform.localPosition = Vector3.zero;
-            ScrollList.transform.GetChild(0).GetComponent<Image>().sprite = profileBar;         
+            GameObject ScrollRow = Instantiate(FBScrollRow) as GameObject;
+            ScrollRow.transform.SetParent(FBScrollViewList.transform);
+            ScrollRow.transform.localScale = Vector3.one;
+            ScrollRow.transform.localRotation = Quaternion.identity;
+            ScrollRow.transform.localPosition = Vector3.zero;
+            ScrollRow.transform.GetChild(0).GetComponent<Image>().sprite = profileBar;         
 
-            DataFB dataFB = ScrollList.GetComponent<DataFB>();
+            DataFB dataFB = ScrollRow.GetComponent<DataFB>();
             dataFB.userName.text = userName;          
             dataFB.rank.text = userCount.ToString();   
-            dataFB.ID = myID;
+            dataFB.ID = userID;
             dataFB.scoreText.text = LocaleManager.Translate("score") + "    " + score;
 
             // int.Parse runs before the empty check, so an empty or non-numeric score throws here;
@@ -549,13 +549,13 @@ public class FBActionHandler : MonoBehaviour
             }
 
             dataFB.score = score;
-            scorePresent[myID] = true;             
+            scorePresent[userID] = true;             
 
             Image UserAvatar = dataFB.userPic;
 
             if (dataFB.ID == FBManager.Instance.ID)
             {               
-                ScrollList.transform.GetChild(0).GetComponent<Image>().sprite = userProfileBar;               
+                ScrollRow.transform.GetChild(0).GetComponent<Image>().sprite = userProfileBar;               
                 // userRank is set only when the player's own entry is in the list; otherwise it
                 // keeps its previous value.
                 userRank = userCount;            
@@ -577,21 +577,21 @@ public class FBActionHandler : MonoBehaviour
                 FBScrollViewList.transform.localPosition = new Vector3(x, FBScrollViewList.transform.localPosition.y, 0);
             }
 
-            if (!spriteList.ContainsKey(myID))
+            if (!spriteList.ContainsKey(userID))
             {
-                FB.API(Util.GetPictureURL(myID.ToString(), 128, 128, null), HttpMethod.GET, delegate(IGraphResult pictureResult)
+                FB.API(Util.GetPictureURL(userID.ToString(), 128, 128, null), HttpMethod.GET, delegate(IGraphResult pictureResult)
                       {     
                     if (pictureResult.Error == null)
                     {                       
-                        spriteList[myID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0, 0));
+                        spriteList[userID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0, 0));
                         if (UserAvatar)                        
-                            UserAvatar.sprite = spriteList[myID];                      
+                            UserAvatar.sprite = spriteList[userID];                      
                     }
                 });
             }
             else
             {
-                UserAvatar.sprite = spriteList[myID];
+                UserAvatar.sprite = spriteList[userID];
             }
         }    
     }

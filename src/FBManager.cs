@@ -155,8 +155,8 @@ public class FBManager : MonoBehaviour
 
 				Debug.Log("publish action not found");
 
-				FB.LogInWithPublishPermissions(new List<string>() { "publish_actions" }, delegate(ILoginResult lresult){
-					Debug.Log("publish " + (string.IsNullOrEmpty(lresult.Error) ? "ok" : lresult.Error));
+				FB.LogInWithPublishPermissions(new List<string>() { "publish_actions" }, delegate(ILoginResult publishResult){
+					Debug.Log("publish " + (string.IsNullOrEmpty(publishResult.Error) ? "ok" : publishResult.Error));
 				});
 
 			}
@@ -344,18 +344,18 @@ public class FBManager : MonoBehaviour
 	/// </summary>
 	private	void	SendGiftCallback(IAppRequestResult result)
 	{
-		object obj = null;
-		if (result.ResultDictionary.TryGetValue ("cancelled", out obj))
+		object value = null;
+		if (result.ResultDictionary.TryGetValue ("cancelled", out value))
 		{
 			Debug.Log("Request cancelled");
 			FBActionHandler.FireFBEvent(FB_EVENTS.GIFT_SEND_CANCELLED);
 		}
-		else if (result.ResultDictionary.TryGetValue ("error", out obj))
+		else if (result.ResultDictionary.TryGetValue ("error", out value))
 		{
 			Debug.Log("Request error");
 			FBActionHandler.FireFBEvent(FB_EVENTS.GIFT_SEND_FAILED);
 		}
-		else if (result.ResultDictionary.TryGetValue ("request", out obj))
+		else if (result.ResultDictionary.TryGetValue ("request", out value))
 		{
 			Debug.Log("Request sent");
 			FBActionHandler.FireFBEvent(FB_EVENTS.GIFT_SEND_SUCCESS);
@@ -452,13 +452,13 @@ public class FBManager : MonoBehaviour
 			return;
 		}
 
-		object obj = null;
-		if (result.ResultDictionary.TryGetValue ("cancelled", out obj))
+		object value = null;
+		if (result.ResultDictionary.TryGetValue ("cancelled", out value))
 		{
 			Debug.Log("Request cancelled");
 			FBActionHandler.FireFBEvent(FB_EVENTS.CHALLENGE_CANCELLED);
 		}
-		else if(result.ResultDictionary.TryGetValue ("request", out obj))
+		else if(result.ResultDictionary.TryGetValue ("request", out value))
 		{
 			Debug.Log("Request sent");
 			FBActionHandler.FireFBEvent(FB_EVENTS.CHALLENGE_SUCCESS);
@@ -650,12 +650,12 @@ public class FBManager : MonoBehaviour
 
 			scoreData["score"] = "" + score;
 
-			FB.API("/me/scores", HttpMethod.POST, delegate (IGraphResult result1){
+			FB.API("/me/scores", HttpMethod.POST, delegate (IGraphResult postResult){
 
-				if (result1.Error != null)
+				if (postResult.Error != null)
 				{
 					FBActionHandler.FireFBEvent(FB_EVENTS.SCORE_SEND_FAILED);
-					Debug.LogError(result1.Error);
+					Debug.LogError(postResult.Error);
 					return;
 				}
 
