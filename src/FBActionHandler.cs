@@ -164,8 +164,7 @@ public class FBActionHandler : MonoBehaviour
 
             for (int i = 0; i < objects.Count; i++)
             {
-                var obj = objects[i];
-                var value = obj as Dictionary<string, object>;
+                var value = objects[i] as Dictionary<string, object>;
 
                 var fromValue = value["from"] as Dictionary<string, object>;
                 var toValue = value["to"] as Dictionary<string, object>;
@@ -256,7 +255,6 @@ public class FBActionHandler : MonoBehaviour
         // the previous list is kept.
         if (result.ResultDictionary.TryGetValue("data", out data))
         {
-            List<object> InvitableFriendsList = (List<object>)data;
             FBManager.Instance.invitableFriendList = ((List<object>)data);
         }
     }
@@ -372,8 +370,7 @@ public class FBActionHandler : MonoBehaviour
         Debug.Log("user rank " + userRank);
         // Needs a friend ranked directly above the player, so rank 1 (top) or 0 (not found yet)
         // has no challenge.
-        bool v = (FB.IsLoggedIn && userRank > 1);
-        return v;
+        return FB.IsLoggedIn && userRank > 1;
     }
       
     public void ShowFightUI(bool value)
@@ -449,7 +446,7 @@ public class FBActionHandler : MonoBehaviour
             scorePresent[userID] = true;
             userCount++;
 
-            GameObject ScrollRow = Instantiate(FBScrollRow) as GameObject;
+            GameObject ScrollRow = Instantiate(FBScrollRow);
             ScrollRow.transform.SetParent(FBScrollViewList.transform);
             ScrollRow.transform.localScale = Vector3.one;
             ScrollRow.transform.localRotation = Quaternion.identity;
@@ -528,7 +525,7 @@ public class FBActionHandler : MonoBehaviour
             userName = user["name"].ToString();        
             userID = user["id"].ToString();          
 
-            GameObject ScrollRow = Instantiate(FBScrollRow) as GameObject;
+            GameObject ScrollRow = Instantiate(FBScrollRow);
             ScrollRow.transform.SetParent(FBScrollViewList.transform);
             ScrollRow.transform.localScale = Vector3.one;
             ScrollRow.transform.localRotation = Quaternion.identity;

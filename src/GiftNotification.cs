@@ -30,7 +30,7 @@ public class GiftNotification : MonoBehaviour {
 	public	void	ShowGiftNotif(string name,Sprite image, int giftCount)
 	{
 		count ++;
-		GiftPopup popUp = ((GameObject) Instantiate (GiftPopup)).GetComponent<GiftPopup> ();
+		GiftPopup popUp = Instantiate (GiftPopup).GetComponent<GiftPopup> ();
 
 		popUp.transform.SetParent (Instance.transform);
 
