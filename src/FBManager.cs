@@ -206,13 +206,13 @@ public class FBManager : MonoBehaviour
 
 	public	void	FetchUserID()
 	{
-		FB.API("/me?fields=first_name", HttpMethod.GET, InstertUserID);
+		FB.API("/me?fields=first_name", HttpMethod.GET, InsertUserID);
 	}
 
 	/// <summary>
 	/// On error nothing is changed, and earlier name and ID values stay.
 	/// </summary>
-	public void	InstertUserID(IResult result)
+	public void	InsertUserID(IResult result)
 	{
 		if(result.Error == null){
 			ProfileName = "" + result.ResultDictionary["first_name"];
