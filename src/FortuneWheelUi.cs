@@ -155,7 +155,7 @@ public class FortuneWheelUi : UiView {
                 isFortuneWheelSpinning = true;
                 EndYouWin();
                 Niddle.instance.TakeNeedleForward();
-                StartCoroutine(Spining());
+                StartCoroutine(Spinning());
                 // The 100-coin cost is taken after the spin has started.
                 Inventory.TakeItem(CurrencyType.currency.ToString(), 100);
             }
@@ -203,7 +203,7 @@ public class FortuneWheelUi : UiView {
         });
     }
 
-    IEnumerator Spining()
+    IEnumerator Spinning()
     {
         // Initial per-frame rotation in degrees, randomised so the stopping slice varies.
         float amount = UnityEngine.Random.Range(30f, 40f);

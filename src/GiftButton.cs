@@ -100,18 +100,18 @@ public class GiftButton
         {
             // Holds the DateTime ticks of the last periodic gift. On first use the clock starts
             // now, so the first periodic gift comes only after the threshold has passed.
-            string @string = PlayerPrefs.GetString("periodic_free_gift");
-            DateTime dateTime;
-            if (string.IsNullOrEmpty(@string))
+            string lastGiftTicks = PlayerPrefs.GetString("periodic_free_gift");
+            DateTime lastGiftTime;
+            if (string.IsNullOrEmpty(lastGiftTicks))
             {
-                dateTime = DateTime.Now;
-                PlayerPrefs.SetString("periodic_free_gift", dateTime.Ticks.ToString());
+                lastGiftTime = DateTime.Now;
+                PlayerPrefs.SetString("periodic_free_gift", lastGiftTime.Ticks.ToString());
             }
             else
             {
-                dateTime = new DateTime(long.Parse(@string));
+                lastGiftTime = new DateTime(long.Parse(lastGiftTicks));
             }
-            double totalHours = (DateTime.Now - dateTime).TotalHours;
+            double totalHours = (DateTime.Now - lastGiftTime).TotalHours;
             isAvailablePeriodicFreeGift = (totalHours >= (double)periodicFreeGiftThreshold);
             if (isAvailablePeriodicFreeGift)
             {

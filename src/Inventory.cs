@@ -90,7 +90,7 @@ public sealed class Inventory
     /// <summary>
     /// This will called automatically when an item adding or removing from player store
     /// </summary>
-    private static void OnCurrencyBalanceChanged(VirtualCurrency arg1, int balance, int amountAdded)
+    private static void OnCurrencyBalanceChanged(VirtualCurrency currency, int balance, int amountAdded)
     {
         // Forwards the new total and the delta; the currency argument is dropped, so listeners
         // cannot tell which currency changed.
@@ -108,22 +108,22 @@ public sealed class Inventory
     /// <summary>
     /// Event called when item purchased by an user
     /// </summary>
-    /// <param name="pv">Purchased item</param>
+    /// <param name="item">Purchased item</param>
     /// <param name="s"></param>
-    private static void OnItemPurchased(PurchasableVirtualItem pv, string s)
+    private static void OnItemPurchased(PurchasableVirtualItem item, string s)
     {
-        OnPurchased(true, pv.ID);
+        OnPurchased(true, item.ID);
     }
     
     /// <summary>
     /// Called when user cancel his purchase process
     /// </summary>
-    /// <param name="pv"></param>
-    private static void OnMarketPurchaseCancelled(PurchasableVirtualItem pv)
+    /// <param name="item"></param>
+    private static void OnMarketPurchaseCancelled(PurchasableVirtualItem item)
     {
         // A cancelled purchase is reported as failure for the same item id, and it also reaches
         // buyCallback through RaiseSuccessAction.
-        OnPurchased(false, pv.ID);
+        OnPurchased(false, item.ID);
     }
 
     /// <summary>

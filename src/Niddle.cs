@@ -67,10 +67,10 @@ public class Niddle : MonoBehaviour {
 
     public void TakeNeedleForward()
     {
-        StartCoroutine(InitialRotationing());
+        StartCoroutine(InitialRotating());
     }
 
-    IEnumerator InitialRotationing ()
+    IEnumerator InitialRotating ()
     {
         for (float t = 0f; t <= time; t += Time.deltaTime)
         {

@@ -14,7 +14,7 @@ public class Shaker : MonoBehaviour {
     public float amount;
     public float time;
 
-    bool isRunnning;
+    bool isRunning;
 
     void Awake()
     {
@@ -24,14 +24,14 @@ public class Shaker : MonoBehaviour {
     public void Shake()
     {
         // Calls while a shake runs are ignored, so the saved start position is never a shaken one.
-        if (!isRunnning)
+        if (!isRunning)
         {
             StartCoroutine(Shaking());
         }
     }
     IEnumerator Shaking()
     {
-        isRunnning = true;
+        isRunning = true;
         RectTransform rect = objectToShake.GetComponent<RectTransform>();
         Vector3 initPos = rect.anchoredPosition;
 
@@ -45,6 +45,6 @@ public class Shaker : MonoBehaviour {
             yield return null;
         }
         rect.anchoredPosition = initPos;
-        isRunnning = false;
+        isRunning = false;
     }
 }
