@@ -63,8 +63,7 @@ public class FortuneWheelUi : UiView {
 
         Helper.Animate(this, 0.2f, value =>
         {
-            int temp = (int)Mathf.Lerp(oldBalance, currentBalance, value);
-            balanceText.text = temp.ToString();
+            balanceText.text = ((int)Mathf.Lerp(oldBalance, currentBalance, value)).ToString();
         });
 
 

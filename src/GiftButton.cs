@@ -112,7 +112,7 @@ public class GiftButton
                 lastGiftTime = new DateTime(long.Parse(lastGiftTicks));
             }
             double totalHours = (DateTime.Now - lastGiftTime).TotalHours;
-            isAvailablePeriodicFreeGift = (totalHours >= (double)periodicFreeGiftThreshold);
+            isAvailablePeriodicFreeGift = (totalHours >= periodicFreeGiftThreshold);
             if (isAvailablePeriodicFreeGift)
             {
                 isAvailableOneTimeFreeGift = false;

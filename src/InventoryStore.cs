@@ -61,8 +61,7 @@ public class InventoryStore : MonoBehaviour
         // Returns null when every item is already bought.
         if (length > 0)
         {
-            int ran = UnityEngine.Random.Range(0, length);
-            return unPurchasedItems[ran];
+            return unPurchasedItems[UnityEngine.Random.Range(0, length)];
         }
         return null;
     }
@@ -92,8 +91,7 @@ public class InventoryStore : MonoBehaviour
         // key.
         if (!string.IsNullOrEmpty(lastUsedItemId))
         {
-            InventoryItem item = GetItem(type, lastUsedItemId);
-            return item;
+            return GetItem(type, lastUsedItemId);
         }
         return null;
     }

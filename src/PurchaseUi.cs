@@ -98,8 +98,7 @@ public class PurchaseUi : UiView
         int oldBalance = (int)(currentBalance - balanceAdded);
         Helper.Animate(this, .2f, (value) =>
         {
-            int tempBalance = (int)Mathf.Lerp(oldBalance, currentBalance, value);
-            balanceText.text = tempBalance.ToString();
+            balanceText.text = ((int)Mathf.Lerp(oldBalance, currentBalance, value)).ToString();
         }, null);
     }
 
