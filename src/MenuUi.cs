@@ -961,7 +961,7 @@ public class MenuUi : UiView
 
     private void InternalRequestPermission()
     {
-        Helper.RequestPremission(AndroidPermission.WRITE_EXTERNAL_STORAGE, delegate
+        Helper.RequestPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE, delegate
         {
             InternalShare();
         }, delegate

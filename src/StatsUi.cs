@@ -81,7 +81,7 @@ public class StatsUi : UiView
     /// </summary>
     private void InternalRequestPermission()
     {
-        Helper.RequestPremission(AndroidPermission.WRITE_EXTERNAL_STORAGE,
+        Helper.RequestPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE,
         (p) =>
         {
             InternalShare(true);

@@ -161,7 +161,7 @@ namespace MelvoVel.Foundation
         /// </summary>
         /// <param name="permission">Permission</param>
         /// <param name="grantedCallback">If permission is granted then callback the method</param>
-        public static void RequestPremission(AndroidPermission permission, Action<string> grantedCallback  = null, Action<string> deniedOnceCallback = null, Action<string> deniedForeverCallback = null)
+        public static void RequestPermission(AndroidPermission permission, Action<string> grantedCallback  = null, Action<string> deniedOnceCallback = null, Action<string> deniedForeverCallback = null)
         {
             SetPermissionCallback(grantedCallback, deniedOnceCallback, deniedForeverCallback);
 #if UNITY_ANDROID
@@ -338,9 +338,9 @@ namespace MelvoVel.Foundation
 
         #region Private methods
 
-        private static string GetPermissionString(AndroidPermission permittion)
+        private static string GetPermissionString(AndroidPermission permission)
         {
-            return "android.permission." + permittion.ToString();
+            return "android.permission." + permission.ToString();
         }
 
         #endregion

@@ -294,7 +294,7 @@ namespace MelvoVel.Foundation
 			// last fade runs.
 			eligibleForClick = false;
 			_isViewOnTransition = true;
-			alreadySceenWasLoaded = false;
+			alreadySceneWasLoaded = false;
 			targetView = target;
 			// The target's scene enum name must equal the Unity scene name for this comparison to
 			// treat the view as local.
@@ -464,9 +464,9 @@ namespace MelvoVel.Foundation
 		/// </summary>
 		public static void OnLevelWasLoaded()
 		{
-			if (!viewIsInSameScene && !alreadySceenWasLoaded)
+			if (!viewIsInSameScene && !alreadySceneWasLoaded)
 			{
-				alreadySceenWasLoaded = true;
+				alreadySceneWasLoaded = true;
 				config.fadeOverlay.gameObject.SetActive(true);
 
 				UiView target = null;
@@ -548,7 +548,7 @@ namespace MelvoVel.Foundation
 		
 		private static bool _isViewOnTransition	= false;
 		private static bool viewIsInSameScene 	= false;
-		private static bool alreadySceenWasLoaded = false;
+		private static bool alreadySceneWasLoaded = false;
 
 		private static bool init		 		= false;
 		
