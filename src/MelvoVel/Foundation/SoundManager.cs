@@ -68,9 +68,7 @@ namespace MelvoVel.Foundation
 				AudioSource src = getFreeAudioSource();
 				// The enum value is used as the list index, so clips must be listed in SoundName
 				// order.
-				AudioClip clip = config.clips[(int)soundType].clip;
-
-				src.clip = clip;
+				src.clip = config.clips[(int)soundType].clip;
 				Play(src, callback);
 			}
 			else
